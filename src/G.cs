@@ -221,7 +221,7 @@ public class G : MonoBehaviour
     /// Vfrom. Unlike clear_astar, only objects with aim_block block a cell, and "hole" cells block
     /// as well unless ignor_water is set.
     /// </summary>
-    public bool astar_alarm(Vector3 Vfrom, obj Oto, int search_depth, bool ignor_water)
+    public bool astar_alarm(Vector3 Vfrom, obj Oto, int search_depth, bool ignor_water = false)
     {
         if (!GAME.out_of_world(Vfrom))
         {
@@ -1559,7 +1559,7 @@ public class G : MonoBehaviour
         return;
     }
 
-    public void play_sound(string name,bool multiplay,bool randomize_speed)
+    public void play_sound(string name,bool multiplay,bool randomize_speed = false)
     {
         if (G.PL.enable_sound)
         {
@@ -1600,7 +1600,7 @@ public class G : MonoBehaviour
         }
     }
 
-    public void add_effect(string name, Vector3 pos,int count)
+    public void add_effect(string name, Vector3 pos,int count = 1)
     {
         foreach (ParticleSystem P in effects)
         {
@@ -1649,7 +1649,7 @@ public class G : MonoBehaviour
     /// Returns the first visible object in the cell other than exclude. Destroyed entries are
     /// removed and the lookup is retried.
     /// </summary>
-    public obj get_obj(Vector3 pos, obj exclude)
+    public obj get_obj(Vector3 pos, obj exclude = null)
     {
         int XI = Mathf.RoundToInt(pos.x);
         int YI = Mathf.RoundToInt(pos.z);
@@ -1673,7 +1673,7 @@ public class G : MonoBehaviour
         return null;
     }
 
-    public Fobj get_Fobj(Vector3 pos, obj exclude)
+    public Fobj get_Fobj(Vector3 pos, obj exclude = null)
     {
         int XI = Mathf.RoundToInt(pos.x);
         int YI = Mathf.RoundToInt(pos.z);

@@ -4428,7 +4428,7 @@ public class events : MonoBehaviour
     /// index 0. Several first inserts run in reverse order of insertion. EV_check_hiden_ene starts
     /// at -0.5 so that its one-time scan runs.
     /// </summary>
-    public void add_EV(string EVstr, bool first)
+    public void add_EV(string EVstr, bool first = false)
     {
         _events ev = new _events();
         ev.name = EVstr;
