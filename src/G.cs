@@ -1241,7 +1241,7 @@ public class G : MonoBehaviour
         }
         if (!fl)
         {
-            if ((bool)GAME.level.lvl.controlable_ene)
+            if ((bool)GAME.level.lvl && (bool)GAME.level.lvl.controlable_ene)
                 CamRoot.position = Vector3.Lerp(CamRoot.position, GAME.level.lvl.controlable_ene.Vto, Time.deltaTime * 5f);
             else if ((bool)level.heroO && level.heroO.life > 0)
                 CamRoot.position = Vector3.Lerp(CamRoot.position, level.heroO.Vto, Time.deltaTime * 5f);

@@ -12,7 +12,7 @@ namespace UnityEngine
     public static class Engine
     {
         // ---- host side ----
-        public static float FrameTime = 1f / 30f;       // the frame's time before Time.maximumDeltaTime
+        public static float FrameTime = 0.033f;         // the frame's time before Time.maximumDeltaTime (a real frame is never an exact fraction)
         public static int FrameCount;
         public static List<string> Printed = new List<string>();
         public static bool QuitRequested;
