@@ -208,7 +208,12 @@ public static class start
 	public static string state()
 	{
 		StringBuilder s = new StringBuilder();
-		foreach (string p in Engine.Printed) s.Append("  | ").Append(p).Append('\n');
+		// A line printed again and again (a log every frame) is shown once, with its count.
+		for (int i = 0, n; i < Engine.Printed.Count; i += n)
+		{
+			for (n = 1; i + n < Engine.Printed.Count && Engine.Printed[i + n] == Engine.Printed[i]; n++) ;
+			s.Append("  | ").Append(Engine.Printed[i]).Append(n > 1 ? " (x" + n + ")" : "").Append('\n');
+		}
 		Engine.Printed.Clear();
 		if (!G.GAME || !G.NUI) return s.Append("(loading)").ToString();
 		G._level L = G.GAME.level;
