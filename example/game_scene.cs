@@ -57,6 +57,7 @@ public static partial class game_scene
 		iap = GO.AddComponent<Purchaser>();
 		analytic anal = GO.AddComponent<analytic>();
 		sc = make.add<selfie_cam>("selfie", GO.transform);
+		sc.album_MAT = new Material { name = "album" };
 
 		// A first run: each group opens at its first level (levels counted over all groups from 1, as
 		// save_load.reset_all does); the daily opens after lvl_2 (or the last level of a shorter group 0).
@@ -84,6 +85,10 @@ public static partial class game_scene
 		Camera cam = make.add<Camera>("Main Camera", CamRoot, 0, 25, 0);
 		cam.transform.localEulerAngles = new Vector3(90, 0, 0);
 		set_fps sfps = cam.gameObject.AddComponent<set_fps>();
+		// The hi-res screenshot (K) renders this camera into the project's screenshots folder under
+		// Application.dataPath, which it does not create: the folder is kept there, as in the project.
+		cam.gameObject.AddComponent<make_screenshot>();
+		Directory.CreateDirectory(Path.Combine(Application.dataPath, "screenshots"));
 
 		GameObject ES = make.go("EventSystem");
 		gp.ES = ES.AddComponent<EventSystem>();
@@ -98,11 +103,10 @@ public static partial class game_scene
 		sc.selfie_help_cam.targetTexture = sc.RTphoto;
 		sc.ft_lable = make.add<SpriteRenderer>("ft_lable", sc.transform);
 		sc.share_game_tex = new Texture2D(64, 64);
-		sc.album_MAT = new Material();
-		sc.album_photo_GO = make.go("album_photo", sc.transform);
-		sc.photo_count = make.add<Text>("photo_count", sc.transform);
-		sc.photo_need_lvl = make.add<Text>("photo_need_lvl", sc.transform);
-		sc.menu_photo_count = make.add<Text>("menu_photo_count", sc.transform);
+		// The album: one photo for each selfie backdrop (the file is named after it), and the level
+		// whose selfie place has it.
+		sc.photos = new string[] { "selfie_back_jungle", "selfie_back_cliffs" };
+		sc.photos_lvls = new int[] { 2, 8 };
 
 		iap.wait = N.post.wait.GetComponent<wait_purchaise>();
 
@@ -158,6 +162,8 @@ public static partial class game_scene
 		SO.menu_water = make.go("menu_water", GO.transform);
 		g.weatherFX = make.go("weatherFX", GO.transform).transform;
 		SO.rain = make.add<ParticleSystem>("rain", g.weatherFX).gameObject;
+		// The storm's flashes and thunder while it rains.
+		SO.rain.AddComponent<lightning>();
 		make.add<ParticleSystem>("snow", g.weatherFX);
 
 		G._level LV = g.level;
@@ -218,9 +224,10 @@ public static partial class game_scene
 		return CB.transform;
 	}
 
-	// The colour themes share one set of materials, as the material assets are shared in the game.
+	// The colour themes (a level's theme prefab too) share one set of materials, as the material
+	// assets are shared in the game.
 	static color_theme._mat MAT;
-	static color_theme theme(string name, Transform parent, params string[] weather)
+	public static color_theme._mat theme_materials()
 	{
 		if (MAT == null)
 		{
@@ -228,8 +235,13 @@ public static partial class game_scene
 			foreach (System.Reflection.FieldInfo F in typeof(color_theme._mat).GetFields())
 				F.SetValue(MAT, new Material { name = F.Name });
 		}
+		return MAT;
+	}
+
+	static color_theme theme(string name, Transform parent, params string[] weather)
+	{
 		color_theme T = make.add<color_theme>("theme_" + name, parent);
-		T.MAT = MAT;
+		T.MAT = theme_materials();
 		T.ambient = new AudioClip { name = "ambient_" + name };
 		T.holes.water_color = new Color(0.2f, 0.5f, 0.8f, 1);
 		T.holes.reflect_color = new Color(0.6f, 0.8f, 1, 1);

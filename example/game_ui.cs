@@ -68,6 +68,9 @@ public static partial class game_scene
 		}
 		N.levels.prev = btn("prev_group", LV, pl, "change_cur_levels_group", -1, "prev");
 		N.levels.next = btn("next_group", LV, pl, "change_cur_levels_group", 1, "next");
+		// The group arrows beside the level grid (the pad pointer moves to the nearest button).
+		N.levels.prev.transform.localPosition = new Vector3(-450, 0, 0);
+		N.levels.next.transform.localPosition = new Vector3(450, 0, 0);
 		Transform OT = sfps.MAIN.other = make.go("other", M).AddComponent<RectTransform>();
 		N.MM_daily = btn("daily", OT, N, "daily_btn").gameObject;
 		N.MM_daily_close = btn("daily_locked", OT, N, "daily_btn", null, "daily").gameObject;
@@ -77,7 +80,12 @@ public static partial class game_scene
 		btn("heroes", OT, N, "open_select_hero");
 		btn("settings", OT, N, "show_group", "settings");
 		btn("more_games", OT, lnk, "open_more_games");
+		btn("site", OT, lnk, "open_quavevan_games_site");
+		btn("social", OT, lnk, "open_quavevan_games_twitter");
 		btn("share_game", OT, sc, "share_game");
+		Button AL = btn("album", OT, N, "show_group", "album", "t_selfie_place");
+		make.listen(AL.onClick, sc, "start_album");
+		make.listen(AL.onClick, sc, "update_menu_photo_count");
 		coin_texts.Add(coins(OT));
 		N.victims_text = new Text[] { make.text("victims", OT) };
 		make.text("label", N.victims_text[0].transform, "victims");
@@ -246,6 +254,20 @@ public static partial class game_scene
 		Transform SR = group("selfie_result");
 		btn("share", SR, sc, "share");
 		btn("close", SR, N, "show_group", "game_level");
+
+		// album: the photos of the selfie places, one at a time, under the count of those taken.
+		Transform AB = group("album", true, false);
+		make.text("title", AB, "t_selfie_place");
+		sc.menu_photo_count = make.text("taken", AB);
+		Image PH = make.image("photo", AB);
+		PH.material = sc.album_MAT;
+		sc.album_photo_GO = PH.gameObject;
+		sc.photo_count = make.text("photo_count", AB);
+		sc.photo_need_lvl = make.text("photo_need_lvl", AB);
+		btn("prev", AB, sc, "change_photo", -1);
+		btn("next", AB, sc, "change_photo", 1);
+		btn("share", AB, sc, "share_album");
+		btn("back", AB, N, "show_group", "main_menu");
 
 		N.coins_text = coin_texts.ToArray();
 

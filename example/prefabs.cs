@@ -136,6 +136,8 @@ public static class prefabs
 		{
 			obj O = piece(g, "barrel");
 			O.moveable = O.life_enable = O.aiming = O.velocable = O.burnable = O.bang_on_death = true;
+			// a shot sets it alight and it burns out a turn later
+			O.life = 2;
 		});
 		add("battery", g =>
 		{
@@ -231,6 +233,14 @@ public static class prefabs
 			S.deep.Add(mesh("trees", g.transform).transform);
 			S.deep.Add(mesh("hills", g.transform).transform);
 		});
+		// lvl_8's place sets this backdrop: the hero faces the other way.
+		add("selfie_back_cliffs", g =>
+		{
+			selfie_frame S = g.AddComponent<selfie_frame>();
+			S.flip_hero = true;
+			S.ft_lable_color = new Color(1, 1, 1, 1);
+			S.deep.Add(mesh("rocks", g.transform).transform);
+		});
 		add("selfie_place", g =>
 		{
 			trigger T = g.AddComponent<trigger>();
@@ -248,27 +258,29 @@ public static class prefabs
 		});
 
 		// A level's story pictures: each child scene is an Animator with a cutscene_set (its state named
-		// as the object); after the language asked on the first viewing.
-		add("cutscene_intro", g =>
-		{
-			cutscene C = g.AddComponent<cutscene>();
-			C.lang_asc = true;
-			for (int i = 1; i < 3; i++)
+		// as the object). cutscene_intro (lvl_1) comes after the language asked on its first viewing;
+		// cutscene_eye (lvl_6) opens the eye level's intro (lvl_24).
+		foreach (string n in new[] { "cutscene_intro", "cutscene_eye" })
+			add(n, g =>
 			{
-				GameObject S = make.go("scene_" + i, g.transform);
-				S.AddComponent<Animator>();
-				S.AddComponent<cutscene_set>();
-			}
-		});
+				cutscene C = g.AddComponent<cutscene>();
+				C.lang_asc = n == "cutscene_intro";
+				for (int i = 1; i < 3; i++)
+				{
+					GameObject S = make.go("scene_" + i, g.transform);
+					S.AddComponent<Animator>();
+					S.AddComponent<cutscene_set>();
+				}
+			});
 
 		// A bare mark with a MeshRenderer (e.g. catch_ene_eye_lvl's victim pointer vdT / vdMR).
 		add("marker", g => g.AddComponent<MeshRenderer>());
 
-		// A level colour theme (level.ColorTheme): materials of its own, colours, weather.
+		// A level colour theme (level.ColorTheme): the shared materials, colours, weather.
 		add("theme_night", g =>
 		{
 			color_theme C = g.AddComponent<color_theme>();
-			foreach (System.Reflection.FieldInfo f in typeof(color_theme._mat).GetFields()) f.SetValue(C.MAT, new Material());
+			C.MAT = game_scene.theme_materials();
 			C.holes.water_color = new Color(0.1f, 0.2f, 0.5f, 1);
 			C.holes.reflect_color = new Color(0.3f, 0.4f, 0.7f, 1);
 			C.holes.line_color = new Color(0.6f, 0.7f, 0.9f, 1);
@@ -285,9 +297,16 @@ public static class prefabs
 		});
 
 		// ---- the daily pieces: 9 cells wide (walls at x 0 and 8), 5 rows ----
-		daily("daily_start", false, g => put(hero, g, 4, 1));
+		// The hero is the daily scene's own (its Start must run before prepare_level), not daily_start's.
+		daily("daily_start", false, g => { });
 		daily("daily_corridor", true, g => { put(get("wall"), g, 2, 2); put(get("wall"), g, 6, 2); });
-		daily("daily_ene", true, g => put(get("ene"), g, 4, 3));
+		// A sleeping guard (as lvl_1's): it keeps its place and strikes whoever steps next to it.
+		daily("daily_ene", true, g =>
+		{
+			ene E = put(get("ene"), g, 4, 3).GetComponent<ene>();
+			E.alarm_range = 2;
+			E.patrol_range = 0;
+		});
 		daily("daily_box", true, g => put(get("box"), g, 4, 2).GetComponent<box>().content = get("rnd_powerUP"));
 		daily("daily_coin", true, g => { put(coin, g, 3, 2); put(coin, g, 5, 2); });
 		daily("daily_end", true, g => make.add<ParticleSystem>("pump", g.transform, 4, 0, 2));

@@ -111,11 +111,13 @@ public static class start
 				return null;
 			case "buttons":
 				return buttons();
+			case "look":
+				return look();
 			case "quit":
 				Application.Quit();
 				return null;
 		}
-		return "unknown command: " + w[0] + " (key, arrow, pad, tap, click, wait, screen, buttons, quit)";
+		return "unknown command: " + w[0] + " (key, arrow, pad, tap, click, wait, screen, buttons, look, quit)";
 	}
 
 	static Vector3 arrow(string dir)
@@ -177,6 +179,23 @@ public static class start
 		return "buttons: " + string.Join(", ", names);
 	}
 
+	/// <summary>
+	/// What the screen looks like: the layout, the theme's colours and weather, the pad pointer and hints.
+	/// </summary>
+	static string look()
+	{
+		color_theme._mat M = game_scene.theme_materials();
+		string weather = "", hints = "";
+		foreach (Transform W in G.GAME.weatherFX) if (W.gameObject.activeSelf) weather += " " + W.name;
+		foreach (Transform H in new[] { G.GP.Y, G.GP.B, G.GP.A, G.GP.X })
+			if (H.gameObject.active) hints += " " + H.name + " " + cell(H.position);
+		GameObject sel = UnityEngine.EventSystems.EventSystem.current.currentSelectedGameObject;
+		return "look: " + (Screen.width > Screen.height ? "landscape" : "portrait") + ", camera size " + G.Cam.orthographicSize.ToString("0.00")
+			+ ", logo " + (G.SFPS.MAIN.GAMELABLE.activeSelf ? "shown" : "hidden") + "\n  walls " + M.C01.GetColor("_TintColor") + ", water "
+			+ M.water.GetColor("_TintColor") + ", background " + M.back.GetColor("_Color") + ", weather" + (weather == "" ? " none" : weather)
+			+ "\n  pad pointer " + (G.GP.finger.gameObject.activeSelf && sel ? "on " + sel.name : "hidden") + ", hints" + (hints == "" ? " none" : hints);
+	}
+
 	static FieldInfo prepare_request = typeof(G).GetField("prepare_level_request", BindingFlags.NonPublic | BindingFlags.Instance);
 	static FieldInfo first_end_phase = typeof(G).GetField("first_end_phase", BindingFlags.NonPublic | BindingFlags.Instance);
 
@@ -209,11 +228,14 @@ public static class start
 	{
 		StringBuilder s = new StringBuilder();
 		// A line printed again and again (a log every frame) is shown once, with its count.
-		for (int i = 0, n; i < Engine.Printed.Count; i += n)
+		List<string> lines = new List<string>();
+		Dictionary<string, int> count = new Dictionary<string, int>();
+		foreach (string p in Engine.Printed)
 		{
-			for (n = 1; i + n < Engine.Printed.Count && Engine.Printed[i + n] == Engine.Printed[i]; n++) ;
-			s.Append("  | ").Append(Engine.Printed[i]).Append(n > 1 ? " (x" + n + ")" : "").Append('\n');
+			if (!count.ContainsKey(p)) lines.Add(p);
+			count[p] = count.TryGetValue(p, out int n) ? n + 1 : 1;
 		}
+		foreach (string p in lines) s.Append("  | ").Append(p).Append(count[p] > 1 ? " (x" + count[p] + ")" : "").Append('\n');
 		Engine.Printed.Clear();
 		if (!G.GAME || !G.NUI) return s.Append("(loading)").ToString();
 		G._level L = G.GAME.level;

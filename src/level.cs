@@ -37,10 +37,10 @@ public class level : MonoBehaviour {
 	}
 
 	/// <summary>
-	/// Lays out the run of PL.CurDate along +z from the editor's prefabs: daily_start (with the
-	/// hero), daily_segments random pieces, then daily_end with the pump. The seed is the day's
-	/// number, so a continue (which reloads the level) gets the same layout; DBG.daily_rnd leaves
-	/// it unseeded. Each piece brings its own daily_point, so they come in ascending z.
+	/// Lays out the run of PL.CurDate along +z from the editor's prefabs: daily_start (around the
+	/// scene's hero), daily_segments random pieces, then daily_end with the pump. The seed is the
+	/// day's number, so a continue (which reloads the level) gets the same layout; DBG.daily_rnd
+	/// leaves it unseeded. Each piece brings its own daily_point, so they come in ascending z.
 	/// </summary>
 	public void build_daily()
 	{

@@ -308,8 +308,6 @@ public class nui : MonoBehaviour {
 
 	public void set_levels_group()
 	{
-		// change_cur_levels_group steps without a range check.
-		G.PL.cur_levels_group = System.Math.Max(0, System.Math.Min(G.PL.cur_levels_group, G.GAME.levels_group.Length - 1));
 		calculate_saved_npc_count();
 		G._levels_group LG = G.GAME.levels_group[G.PL.cur_levels_group];
 		levels.title.text = LG.name;
@@ -333,12 +331,10 @@ public class nui : MonoBehaviour {
 		}
 	}
 
-	//level button i of the level select
+	//level button i of the level select (locked buttons are not interactable)
 	public void select_level(int i)
 	{
-		calculate_saved_npc_count();
-		if (lvl_open(i))
-			G.GAME.load_level(G.GAME.levels_group[G.PL.cur_levels_group].levels[i]);
+		G.GAME.load_level(G.GAME.levels_group[G.PL.cur_levels_group].levels[i]);
 	}
 
 	// ---- daily ----
@@ -435,7 +431,6 @@ public class nui : MonoBehaviour {
 
 	public void select_hero()
 	{
-		if (!G.GAME.CHARS[NUI_select_hero.cur_shown].opened) return;
 		G.PL.cur_hero = NUI_select_hero.cur_shown;
 		G.SL.save_skins();
 		set_select_hero();
@@ -448,32 +443,29 @@ public class nui : MonoBehaviour {
 	public void buy_hero()
 	{
 		int I = NUI_select_hero.cur_shown;
-		if (G.GAME.CHARS[I].opened) return;
-		if (pay(G.GAME.CHARS[I].cost))
-			G.PL.purchase_char(I);
+		if (!enough_coins(G.GAME.CHARS[I].cost)) return;
+		G.PL.coins = G.cod(G.decod(G.PL.coins) - G.GAME.CHARS[I].cost);
+		G.SL.save_progress();
+		G.PL.purchase_char(I);
 	}
 
 	// ---- coin purchases in a level ----
 
 	/// <summary>
-	/// Takes cost coins and saves, or opens the coin shop when there are not enough.
+	/// Opens the coin shop when there are fewer coins than cost.
 	/// </summary>
-	bool pay(int cost)
+	bool enough_coins(int cost)
 	{
-		if (G.decod(G.PL.coins) < cost)
-		{
-			show_group("coin_shop");
-			return false;
-		}
-		G.PL.coins = G.cod(G.decod(G.PL.coins) - cost);
-		G.SL.save_progress();
-		return true;
+		if (G.decod(G.PL.coins) >= cost) return true;
+		show_group("coin_shop");
+		return false;
 	}
 
 	//checkpoint_screen: open this checkpoint for coins
 	public void buy_checkpoint()
 	{
-		if (!pay(G.PL.checkpoint_cost)) return;
+		if (!enough_coins(G.PL.checkpoint_cost)) return;
+		G.PL.substract_checkpoint_cost();
 		G.PL.add_checkpoint();
 		G.PL.set_checkpoint();
 		show_group("game_level");
@@ -482,7 +474,8 @@ public class nui : MonoBehaviour {
 	//helppoint_shop: open this help for coins
 	public void buy_helppoint()
 	{
-		if (!pay(G.PL.helppoint_cost)) return;
+		if (!enough_coins(G.PL.helppoint_cost)) return;
+		G.PL.substract_helppoint_cost();
 		G.PL.add_helppoint();
 		G.PL.set_helppoint();
 	}
@@ -530,11 +523,6 @@ public class nui : MonoBehaviour {
 	public void start_controls()
 	{
 		G.JS.stick.gameObject.SetActive(!G.PL.enable_dpad);
-		if (!G.PL.enable_dpad)
-		{
-			G.JS.Dpad.set_Xaxe(0);
-			G.JS.Dpad.set_Yaxe(0);
-		}
 		G.JS.Dpad.gameObject.SetActive(G.PL.enable_dpad);
 		set_settings();
 		update_screen_control_pos();

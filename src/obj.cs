@@ -125,9 +125,8 @@ public class obj : MonoBehaviour {
 		foreach(MeshRenderer M in hit_meshs) M.enabled = B;
 	}
 
-	// End of each turn: a burning object shows its flames.
+	// EV_AI_end calls it on every object at the end of a turn; a plain object has nothing to do then.
 	public void end_phase(){
-		if(burning) G.GAME.add_effect("burning", transform.position + new Vector3(0.05f, 1f, 0.3f));
 	}
 
 	void Update(){
