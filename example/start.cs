@@ -106,7 +106,6 @@ public static class start
 			case "screen":
 				Screen.width = int.Parse(w[1]);
 				Screen.height = int.Parse(w[2]);
-				Screen.orientation = Screen.width > Screen.height ? ScreenOrientation.LandscapeLeft : ScreenOrientation.Portrait;
 				settle();
 				return null;
 			case "buttons":

@@ -1036,11 +1036,12 @@ public class events : MonoBehaviour
 
     /// <summary>
     /// End of a level played as the controllable eye. The eye drops along a curve and vanishes at
-    /// 0.7 s. The floor tile under it pulses, and the rating check runs at 1 s. This event never
-    /// dequeues itself.
+    /// 0.7 s. The floor tile under it pulses, and the rating check runs at 1 s. It holds the queue
+    /// while the finish screen is up, and ends once the level is unloaded (back to the menu).
     /// </summary>
     void EV_ene_eye_fin_lvl()
     {
+        if (!G.GAME.level.lvl) { next_EV(); return; }
 
         float ph = EV.phase;
         EV.phase += Time.deltaTime;

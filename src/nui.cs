@@ -262,7 +262,6 @@ public class nui : MonoBehaviour {
 	{
 		G._levels_group LG = G.GAME.levels_group[G.PL.cur_levels_group];
 		int l = System.Array.IndexOf(LG.levels, G.GAME.level.name);
-		if (l < 0) return;
 		LG.victim_max[l] = G.PL.total_lvl_victims;
 		LG.victim_opened[l] = System.Math.Max(LG.victim_opened[l], G.PL.saved_lvl_victims);
 		LG.coin_max[l] = G.PL.total_lvl_coins;

@@ -65,6 +65,7 @@ public class story_tests
 			"arrow right", "arrow right", "arrow right");
 		Assert.Equal("main_menu", G.NUI.cur_group);
 		Assert.Equal(1, G.PL.saved_lvl_victims);
+		Assert.Equal(8, G.GAME.levels_group[1].cur_lvl);
 		Assert.DoesNotContain("exception", play.transcript);
 	}
 
@@ -112,6 +113,9 @@ public class story_tests
 		Assert.Equal("fin_level_screen", G.NUI.cur_group);
 		play.run("click menu");
 		Assert.Equal(7, G.GAME.levels_group[1].cur_lvl);
+		// the finish no longer holds the menu's queue: Escape asks to exit
+		play.run("key escape");
+		Assert.Equal("exit_game", G.NUI.cur_group);
 		Assert.DoesNotContain("exception", play.transcript);
 	}
 

@@ -36,7 +36,7 @@ public class ui_tests
 		play.fresh();
 		play.run("click settings");
 		Assert.Equal("Settings", title("settings"));
-		play.run("click sound", "click music", "click dpad", "click flip", "screen 1080 1920", "click orientation", "click lang_ru", "wait 60");
+		play.run("click sound", "click music", "click dpad", "click flip", "click orientation", "click lang_ru", "wait 60");
 		Assert.False(G.PL.enable_sound);
 		Assert.False(G.NUI.settings.sound_on.activeSelf);
 		G.GAME.play_sound("click");

@@ -47,7 +47,14 @@ namespace UnityEngine
     {
         public static int width { get; set; } = 1080;
         public static int height { get; set; } = 1920;
-        public static ScreenOrientation orientation { get; set; } = ScreenOrientation.Portrait;
+        // While auto-rotating, the device's screen shape tells the orientation, as on a phone.
+        static ScreenOrientation requested = ScreenOrientation.AutoRotation;
+        public static ScreenOrientation orientation
+        {
+            get => requested != ScreenOrientation.AutoRotation ? requested
+                : width > height ? ScreenOrientation.LandscapeLeft : ScreenOrientation.Portrait;
+            set => requested = value;
+        }
         public static bool autorotateToPortrait { get; set; } = true;
         public static bool autorotateToPortraitUpsideDown { get; set; } = true;
         public static bool autorotateToLandscapeLeft { get; set; } = true;
