@@ -83,7 +83,7 @@ public static partial class game_scene
 		btn("site", OT, lnk, "open_quavevan_games_site");
 		btn("social", OT, lnk, "open_quavevan_games_twitter");
 		btn("share_game", OT, sc, "share_game");
-		Button AL = btn("album", OT, N, "show_group", "album", "t_selfie_place");
+		Button AL = btn("album", OT, N, "show_group", "album");
 		make.listen(AL.onClick, sc, "start_album");
 		make.listen(AL.onClick, sc, "update_menu_photo_count");
 		coin_texts.Add(coins(OT));
@@ -257,7 +257,7 @@ public static partial class game_scene
 
 		// album: the photos of the selfie places, one at a time, under the count of those taken.
 		Transform AB = group("album", true, false);
-		make.text("title", AB, "t_selfie_place");
+		make.text("title", AB, "t_album");
 		sc.menu_photo_count = make.text("taken", AB);
 		Image PH = make.image("photo", AB);
 		PH.material = sc.album_MAT;

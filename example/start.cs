@@ -189,10 +189,25 @@ public static class start
 		foreach (Transform H in new[] { G.GP.Y, G.GP.B, G.GP.A, G.GP.X })
 			if (H.gameObject.active) hints += " " + H.name + " " + cell(H.position);
 		GameObject sel = UnityEngine.EventSystems.EventSystem.current.currentSelectedGameObject;
-		return "look: " + (Screen.width > Screen.height ? "landscape" : "portrait") + ", camera size " + G.Cam.orthographicSize.ToString("0.00")
+		// The texts of the screen's buttons and title, as the language files give them.
+		string texts = G.NUI.cur_group_S != null ? texts_under(G.NUI.cur_group_S.root.transform) : "";
+		return "look: " + (texts == "" ? "" : "texts" + texts + "\n  ") + (Screen.width > Screen.height ? "landscape" : "portrait") + ", camera size " + G.Cam.orthographicSize.ToString("0.00")
 			+ ", logo " + (G.SFPS.MAIN.GAMELABLE.activeSelf ? "shown" : "hidden") + "\n  walls " + M.C01.GetColor("_TintColor") + ", water "
 			+ M.water.GetColor("_TintColor") + ", background " + M.back.GetColor("_Color") + ", weather" + (weather == "" ? " none" : weather)
 			+ "\n  pad pointer " + (G.GP.finger.gameObject.activeSelf && sel ? "on " + sel.name : "hidden") + ", hints" + (hints == "" ? " none" : hints);
+	}
+
+	static string texts_under(Transform P)
+	{
+		string s = "";
+		foreach (Transform T in P)
+		{
+			if (!T.gameObject.activeSelf) continue;
+			Text X = T.GetComponent<Text>();
+			if (X && T.GetComponent<get_string>() && X.text != "") s += " [" + X.text + "]";
+			s += texts_under(T);
+		}
+		return s;
 	}
 
 	static FieldInfo prepare_request = typeof(G).GetField("prepare_level_request", BindingFlags.NonPublic | BindingFlags.Instance);
