@@ -162,6 +162,7 @@ public class level_tests
 		play.run("arrow left", "arrow left", "arrow left", "arrow up");
 		Assert.True(item("shotgun").enable);
 		Assert.Equal(1, item("grenade").count);
+		Assert.True(G.NUI.tutor_item.gameObject.activeSelf);
 		Assert.Equal("2,1", cell(L.heroO));
 		L.heroO.life = 1;
 		play.run("arrow up");
@@ -173,7 +174,9 @@ public class level_tests
 		Assert.Equal(2, item("shotgun").modifer_count);
 		// with the grenade power-up a grenade spreads eye poison instead of a blast: the spider
 		// beside it turns into an eye
-		play.run("arrow right", "arrow up", "click grenade", "tap cell 8 4");
+		play.run("arrow right", "arrow up", "click grenade");
+		Assert.False(G.NUI.tutor_item.gameObject.activeSelf);
+		play.run("tap cell 8 4");
 		Assert.Equal(0, item("grenade").count);
 		Assert.Equal(1, item("grenade").modifer_count);
 		Assert.True(at(8, 3).eye_poison);
