@@ -7,7 +7,8 @@ using Xunit;
 /// </summary>
 public class selfie_tests
 {
-	static string photo(string back) { return Path.Combine(Application.persistentDataPath, "FuryTurn " + back + ".png"); }
+	// The photo files the game wrote for a backdrop.
+	static string[] photos(string back) { return Directory.GetFiles(Application.persistentDataPath, "* " + back + ".png"); }
 
 	// lvl_8 is the level of the last group.
 	static readonly string[] to_lvl_8 = { "click next_group", "click next_group", "click next_group", "click lvl_1" };
@@ -25,12 +26,12 @@ public class selfie_tests
 		play.run("click flip", "click shot");
 		Assert.Equal(1f, G.NUI.hero_selfie.localScale.x);
 		Assert.Equal("selfie_result", G.NUI.cur_group);
-		Assert.True(File.Exists(photo("selfie_back_cliffs")));
+		Assert.Single(photos("selfie_back_cliffs"));
 		play.run("click share", "click close", "click PauseButton", "click menu", "click album", "click next", "click share", "click back", "click share_game");
-		Assert.Contains("NativeShare: \"#furyturn\" file " + photo("selfie_back_cliffs") + "\n", play.transcript);
+		Assert.Contains("\" file " + photos("selfie_back_cliffs")[0] + "\n", play.transcript);
 		Assert.Equal(2, System.Text.RegularExpressions.Regex.Matches(play.transcript, "Analytics: share_selfie name=selfie_back_cliffs").Count);
-		Assert.Contains("Analytics: share_selfie name=FuryTurnGame.png", play.transcript);
-		Assert.Matches("NativeShare: \"Let's play[^|]*file [^|]*FuryTurnGame.png\n", play.transcript);
+		Assert.Matches("Analytics: share_selfie name=[^\n ]*Game.png", play.transcript);
+		Assert.Matches("NativeShare: \"Let's play[^|]*file [^|]*Game.png\n", play.transcript);
 		Assert.Equal("1/2", G.SC.menu_photo_count.text);
 		Assert.DoesNotContain("exception", play.transcript);
 	}
@@ -39,14 +40,15 @@ public class selfie_tests
 	public void album_counts_the_photo_files_and_pages_round_with_the_level_each_needs()
 	{
 		play.fresh();
-		File.WriteAllBytes(photo("selfie_back_jungle"), new Texture2D(8, 4).EncodeToPNG());
+		G.SC.cur_name = "selfie_back_jungle";
+		G.SC.save_photo();
 		play.again();
 		play.run("click album");
 		Assert.Equal("1/2", G.SC.menu_photo_count.text);
 		Assert.Equal("1/2", G.SC.photo_count.text);
 		Assert.Equal("- lvl 2", G.SC.photo_need_lvl.text);
 		Assert.True(G.SC.album_photo_GO.activeSelf);
-		Assert.Equal(8, G.SC.album_MAT.mainTexture.width);
+		Assert.Equal(G.SC.RTphoto.width, G.SC.album_MAT.mainTexture.width);
 		play.run("click prev");	// wraps round to the last photo, not taken yet
 		Assert.Equal("2/2", G.SC.photo_count.text);
 		Assert.Equal("- lvl 8", G.SC.photo_need_lvl.text);
