@@ -75,7 +75,8 @@ public static partial class game_scene
 
 		loc.all = new TextAsset[] { lang("en"), lang("ru") };
 		admob.interstitial_android = "ca-app-pub-test/interstitial";
-		dbg.use_hotkey = true;
+		// The debug hotkeys (Q, R) stay off as in a release: the debug screen toggles the paid checkpoint unlock.
+		dbg.use_hotkey = false;
 		uads.rewardeds = new my_UnityAds._rewardeds[] {
 			reward("continue_daily", g, "hero_continue_daily"),
 			reward("coins", pl, "add_rewarded_coins", "check_add_coin_back_to_shop") };

@@ -75,7 +75,13 @@ public class selfie_tests
 	{
 		play.fresh();
 		play.run(to_lvl_8);
-		play.run("arrow up", "key q");
+		// Without the debug hotkeys (the scene's setting) Q and R do nothing.
+		play.run("arrow up", "key q", "key r");
+		Assert.Equal("game_level", G.NUI.cur_group);
+		Assert.Equal(new Vector3(3, 0, 2), G.GAME.level.heroO.Vto);
+		// A developer's build turns them on.
+		G.DBG.use_hotkey = true;
+		play.run("key q");
 		Assert.Equal("debug_screen", G.NUI.cur_group);
 		play.run("click unlock_cp");
 		Assert.True(G.PL.unlock_checkpoints);
@@ -93,11 +99,5 @@ public class selfie_tests
 		play.run("key k");
 		Assert.Matches("Took screenshot to: [^\n]*/screenshots/ipad_pro_screen_5464x4096_", play.transcript);
 		Assert.DoesNotContain("exception", play.transcript);
-
-		// Without the debug hotkeys Q and R do nothing.
-		G.DBG.use_hotkey = false;
-		play.run("arrow up", "key q", "key r");
-		Assert.Equal("game_level", G.NUI.cur_group);
-		Assert.Equal(new Vector3(3, 0, 2), G.GAME.level.heroO.Vto);
 	}
 }
