@@ -16,13 +16,11 @@ using UnityEngine;
 ///   C = prefab               legend: the map character C stands for the prefab ('.' and ' ' are floor)
 ///   map ... end              the map rows: one character a cell; x = column (0 at the left),
 ///                            z = row counted from the bottom (up on screen is +z)
-///   name LABEL X Z           names the map piece at cell X Z
 ///   put LABEL PREFAB X Z     puts one more piece (named LABEL) at cell X Z, e.g. a trigger under a wall
 ///   component REF TYPE       adds a component of the game's class TYPE (e.g. to root)
 ///   set REF FIELD VALUE...   sets a public field of REF; FIELD is "field" (of the one component that
 ///                            has it), "Class.field" (when several have it) or a dotted path into a
 ///                            nested class ("anim.walk"); several values make a list or array
-///   add REF FIELD VALUE...   appends the values to a list or array field
 ///   on REF EVENT TARGET METHOD [ARG]
 ///                            a persistent listener: REF's UnityEvent EVENT calls TARGET's public
 ///                            METHOD (of a component, or of the GameObject: SetActive), with the one
@@ -163,9 +161,6 @@ public static class level_maps
 			if (w.Length == 3 && w[1] == "=" && w[0].Length == 1) { legend[w[0][0]] = w[2]; return; }
 			switch (w[0])
 			{
-				case "name":
-					labels[w[1]] = refs("@" + w[2] + "," + w[3])[0];
-					return;
 				case "put":
 					labels[w[1]] = piece(w[2], int.Parse(w[3]), int.Parse(w[4]));
 					return;
@@ -173,8 +168,7 @@ public static class level_maps
 					foreach (GameObject g in refs(w[1])) g.AddComponent(typeof(level).Assembly.GetType(w[2], true));
 					return;
 				case "set":
-				case "add":
-					foreach (GameObject g in refs(w[1])) set(g, w[2], w, 3, w[0] == "add");
+					foreach (GameObject g in refs(w[1])) set(g, w[2], w, 3);
 					return;
 				case "on":
 					foreach (GameObject g in refs(w[1]))
@@ -241,7 +235,7 @@ public static class level_maps
 			}
 		}
 
-		void set(GameObject g, string path, string[] w, int from, bool append)
+		void set(GameObject g, string path, string[] w, int from)
 		{
 			FieldInfo f;
 			object o = owner(g, path, out f);
@@ -251,7 +245,6 @@ public static class level_maps
 			if (!many) { f.SetValue(o, value(t, w[from])); return; }
 			Type e = t.IsArray ? t.GetElementType() : t.GetGenericArguments()[0];
 			IList L = (IList)Activator.CreateInstance(typeof(List<>).MakeGenericType(e));
-			if (append && f.GetValue(o) != null) foreach (object x in (IList)f.GetValue(o)) L.Add(x);
 			for (int i = from; i < w.Length; i++) foreach (object x in values(e, w[i])) L.Add(x);
 			if (t.IsArray)
 			{
