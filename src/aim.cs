@@ -44,6 +44,8 @@ public class aim : MonoBehaviour {
 	}
 
 	public void show_aim(){
+		// A hero's item with no count left can't be fired: its aim and hints stay hidden.
+		if(npc > 0 && G.GAME.level.heroS.items.Exists(I => I.AIM == this && I.count < 1)) return;
 		gameObject.active = true;
 		lay_out();
 		if(npc < 1) return;

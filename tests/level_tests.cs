@@ -71,6 +71,21 @@ public class level_tests
 	}
 
 	[Fact]
+	public void a_shotgun_with_no_shells_left_does_not_fire()
+	{
+		open("lvl_3");
+		play.run("arrow left", "arrow left", "arrow left", "tap cell 2 3", "tap cell 1 1");
+		Assert.Equal(0, item("shotgun").count);
+		Assert.False(item("shotgun").AIM.gameObject.activeSelf);
+		play.run("tap cell 1 1");
+		Assert.Equal(0, item("shotgun").count);
+		// a move brings a shell back, and the aim with it
+		play.run("arrow right");
+		Assert.Equal(1, item("shotgun").count);
+		Assert.True(item("shotgun").AIM.gameObject.activeSelf);
+	}
+
+	[Fact]
 	public void an_enemy_hits_the_hero()
 	{
 		open("lvl_3");
