@@ -89,6 +89,8 @@ public class nui : MonoBehaviour {
 	public List<_group> groups = new List<_group>();
 	public string cur_group = string.Empty;
 	public string last_group = string.Empty;
+	// The screens the player came through, last_group at the end.
+	List<string> way = new List<string>();
 	[System.NonSerialized] public _group cur_group_S;	//null when the shown name has no group
 	/// <summary>
 	/// Answer of confirm_evacuation: 0 none yet, &lt; 0 stay, &gt; 0 leave.
@@ -168,7 +170,7 @@ public class nui : MonoBehaviour {
 	public void show_group(string name)
 	{
 		if (name != cur_group)
-			last_group = cur_group;
+			way.Add(last_group = cur_group);
 		cur_group = name;
 		cur_group_S = null;
 		foreach (_group S in groups)
@@ -202,9 +204,16 @@ public class nui : MonoBehaviour {
 			G.GP.finger_hide();
 	}
 
+	/// <summary>
+	/// Back along the way the player came: the screen left and the one returned to leave the way.
+	/// </summary>
 	public void previous_group()
 	{
+		int n = way.Count;
 		show_group(last_group);
+		if (n == 0) return;
+		way.RemoveRange(n - 1, way.Count - n + 1);
+		last_group = n > 1 ? way[n - 2] : string.Empty;
 	}
 
 	/// <summary>

@@ -21,10 +21,13 @@ public class ui_tests
 		Assert.Equal("main_menu", G.NUI.cur_group);
 		play.run("click settings");
 		Assert.Equal("settings", G.NUI.cur_group);
+		// back goes back along the way the player came
+		play.run("click no_ads", "click back");
+		Assert.Equal("settings", G.NUI.cur_group);
 		play.run("click back");
 		Assert.Equal("main_menu", G.NUI.cur_group);
 		play.run("click lvl_1", "click lang_en", "wait 35", "tap 540 960", "wait 35", "tap 540 960",
-			"click PauseButton", "click settings", "click back");
+			"click PauseButton", "click settings", "click no_ads", "key escape", "click no", "click back", "click back");
 		Assert.Equal("pause", G.NUI.cur_group);
 		play.run("click continue");
 		Assert.Equal("game_level", G.NUI.cur_group);
