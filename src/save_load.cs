@@ -107,6 +107,7 @@ public class save_load : MonoBehaviour  {
 		G.PL.saved_npc = new System.Collections.Generic.List<player._global_progress>();
 		G.PL.opened_coins = new System.Collections.Generic.List<player._global_progress>();
 		G.PL.opened_checkpoints = new System.Collections.Generic.List<player._global_progress>();
+		G.PL.opened_helppoints = new System.Collections.Generic.List<player._global_progress>();
 		
 		// cur_lvl counts levels across all groups starting at 1. If group 0 has 3 non-empty slots,
 		// group 1 starts at 4.

@@ -161,6 +161,27 @@ public class progress_tests
 	}
 
 	[Fact]
+	public void reset_renews_the_bought_hints()
+	{
+		play.fresh();
+		G.PL.coins = G.cod(10);
+		string[] to_helppoint = { "click lvl_2", "arrow right", "arrow right", "arrow right", "arrow up", "arrow up" };
+		G.GAME.levels_group[0].cur_lvl = 2;
+		G.NUI.set_levels_group();
+		play.run(to_helppoint);
+		play.run("click buy");
+		Assert.Single(G.PL.opened_helppoints);
+		play.run("click close", "click PauseButton", "click menu", "click settings", "click reset");
+		Assert.Empty(G.PL.opened_helppoints);
+		Assert.Equal(0, PlayerPrefs.GetInt("opened_helppoints_count_list"));
+		play.again();
+		G.GAME.levels_group[0].cur_lvl = 2;
+		G.NUI.set_levels_group();
+		play.run(to_helppoint);
+		Assert.Equal("helppoint_shop", G.NUI.cur_group);
+	}
+
+	[Fact]
 	public void saves_hold_booleans_as_ints_and_coins_encoded_and_missing_keys_keep_defaults()
 	{
 		play.fresh();
