@@ -242,6 +242,14 @@ public static partial class game_scene
 	static color_theme theme(string name, Transform parent, params string[] weather)
 	{
 		color_theme T = make.add<color_theme>("theme_" + name, parent);
+		day_colours(T, name);
+		T.weatherFXstring.AddRange(weather);
+		return T;
+	}
+
+	// The day colours, with the shared materials and an ambient sound of that name.
+	public static void day_colours(color_theme T, string name)
+	{
 		T.MAT = theme_materials();
 		T.ambient = new AudioClip { name = "ambient_" + name };
 		T.holes.water_color = new Color(0.2f, 0.5f, 0.8f, 1);
@@ -256,7 +264,5 @@ public static partial class game_scene
 		T.back.grid = new Color(0.25f, 0.3f, 0.35f, 1);
 		T.shadows = new Color(0, 0, 0, 0.5f);
 		T.menu_water_line = new Color(1, 1, 1, 1);
-		T.weatherFXstring.AddRange(weather);
-		return T;
 	}
 }

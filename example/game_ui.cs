@@ -225,8 +225,8 @@ public static partial class game_scene
 		btn("lang_ru", LS, loc, "set_lang_N", 1, "russian");
 
 		// cutscene: the group's root is the cutscene panel; the level's cutscene adds its
-		// fin_cutscene to the skip button.
-		Transform CU = group("cutscene", false, false);
+		// fin_cutscene to the skip button, where the pad pointer starts.
+		Transform CU = group("cutscene", true, false);
 		N.cutscene.cutscene = CU.gameObject;
 		N.cutscene._root = make.go("_root", CU).transform;
 		N.cutscene.back_button = btn("skip", CU, null, null).gameObject;

@@ -276,7 +276,8 @@ public static class prefabs
 		// A bare mark with a MeshRenderer (e.g. catch_ene_eye_lvl's victim pointer vdT / vdMR).
 		add("marker", g => g.AddComponent<MeshRenderer>());
 
-		// A level colour theme (level.ColorTheme): the shared materials, colours, weather.
+		// The level colour themes (level.ColorTheme): the shared materials, colours, weather.
+		add("theme_day", g => game_scene.day_colours(g.AddComponent<color_theme>(), "day"));
 		add("theme_night", g =>
 		{
 			color_theme C = g.AddComponent<color_theme>();

@@ -191,7 +191,7 @@ public static class start
 		GameObject sel = UnityEngine.EventSystems.EventSystem.current.currentSelectedGameObject;
 		// The texts of the screen's buttons and title, as the language files give them.
 		string texts = G.NUI.cur_group_S != null ? texts_under(G.NUI.cur_group_S.root.transform) : "";
-		return "look: " + (texts == "" ? "" : "texts" + texts + "\n  ") + (Screen.width > Screen.height ? "landscape" : "portrait") + ", camera size " + G.Cam.orthographicSize.ToString("0.00")
+		return "look: " + (texts == "" ? "" : "texts" + texts + "\n  ") + (Screen.width >= Screen.height ? "landscape" : "portrait") + ", camera size " + G.Cam.orthographicSize.ToString("0.00")
 			+ ", logo " + (G.SFPS.MAIN.GAMELABLE.activeSelf ? "shown" : "hidden") + "\n  walls " + M.C01.GetColor("_TintColor") + ", water "
 			+ M.water.GetColor("_TintColor") + ", background " + M.back.GetColor("_Color") + ", weather" + (weather == "" ? " none" : weather)
 			+ "\n  pad pointer " + (G.GP.finger.gameObject.activeSelf && sel ? "on " + sel.name : "hidden") + ", hints" + (hints == "" ? " none" : hints);

@@ -163,7 +163,7 @@ public class nui : MonoBehaviour {
 				I.color = new Color(0f, 0f, 0f, Mathf.Clamp(I.color.a + Time.deltaTime * 4f, 0f, 0.75f));
 		if (shown_coins != G.PL.coins)
 			report_coins_stat();
-		if (landscape != Screen.width > Screen.height)
+		if (landscape != Screen.width >= Screen.height)
 			update_screen_control_pos();
 	}
 
@@ -538,11 +538,11 @@ public class nui : MonoBehaviour {
 
 	/// <summary>
 	/// Mirrors the controls for flip_control and stacks the shown items without gaps: in a column
-	/// on a landscape screen, in a row on a portrait one.
+	/// on a landscape screen (a square one too, as set_fps lays it out), in a row on a portrait one.
 	/// </summary>
 	public void update_screen_control_pos()
 	{
-		landscape = Screen.width > Screen.height;
+		landscape = Screen.width >= Screen.height;
 		float side = G.PL.flip_control ? -1f : 1f;
 		move_control.localPosition = new Vector3(move_pos.x * side, move_pos.y, move_pos.z);
 		items_control.localPosition = new Vector3(items_pos.x * side, items_pos.y, items_pos.z);

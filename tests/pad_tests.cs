@@ -83,7 +83,22 @@ public class pad_tests
 			Assert.Equal(night.holes.line_color, menu.MAT.holes_line.GetColor("_TintColor"));
 			Assert.Equal(night.back.grid, menu.MAT.grid.GetColor("_TintColor"));
 			Assert.True(G.GAME.share_objs.rain.activeSelf);
-			play.run("click PauseButton", "click menu");
+			// the next level carries its own theme
+			G.GAME.load_level("lvl_2");
+			play.run("wait 100");
+			Assert.Equal("lvl_2", G.GAME.level.name);
+			Assert.Equal(menu.walls.C01, menu.MAT.C01.GetColor("_TintColor"));
+			Assert.False(G.GAME.share_objs.rain.activeSelf);
+			// a square screen is laid out as landscape by the menu and the controls alike
+			play.run("screen 1000 1000");
+			Assert.True(G.SFPS.MAIN.GAMELABLE.activeSelf);
+			Assert.Equal(0f, G.NUI.it_jetpack.localPosition.x);
+			// landscape locked, a device held upright keeps the landscape layout
+			play.run("screen 1920 1080", "click PauseButton", "click settings", "click orientation", "screen 1080 1920");
+			Assert.True(G.SFPS.MAIN.GAMELABLE.activeSelf);
+			play.run("click orientation", "click back");
+			Assert.False(G.SFPS.MAIN.GAMELABLE.activeSelf);
+			play.run("screen 1920 1080", "click menu");
 			Assert.Equal(menu.walls.C01, menu.MAT.C01.GetColor("_TintColor"));
 			Assert.False(G.GAME.share_objs.rain.activeSelf);
 		}

@@ -123,7 +123,7 @@ public class story_tests
 	public void cutscene_asks_the_language_once_and_offers_skip_only_once_seen()
 	{
 		play.fresh();
-		play.run("click lvl_1", "click lang_en", "tap 540 960");
+		play.run("pad plug", "wait 31", "click lvl_1", "click lang_en", "tap 540 960");
 		Assert.False(G.NUI.cutscene.back_button.activeSelf);
 		play.run("wait 35", "tap 540 960", "wait 35", "tap 540 960");
 		Assert.True(PlayerPrefs.HasKey("cutscene_intro"));
@@ -134,7 +134,8 @@ public class story_tests
 		Assert.False(G.NUI.cutscene.back_button.activeSelf);
 		play.run("tap 540 960");
 		Assert.True(G.NUI.cutscene.back_button.activeSelf);
-		play.run("click skip");
+		// the pad pointer starts on skip
+		play.run("pad confirm");
 		Assert.Equal("game_level", G.NUI.cur_group);
 		Assert.True(G.NUI.tutor_move.activeSelf);
 	}

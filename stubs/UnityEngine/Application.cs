@@ -45,8 +45,13 @@ namespace UnityEngine
 
     public static class Screen
     {
-        public static int width { get; set; } = 1080;
-        public static int height { get; set; } = 1920;
+        // The device's screen shape; held in an orientation that the autorotate flags don't allow,
+        // the game keeps an allowed one: the screen stays turned.
+        static int device_width = 1080, device_height = 1920;
+        static bool turned => device_width > device_height ? !autorotateToLandscapeLeft && !autorotateToLandscapeRight
+            : device_width < device_height && !autorotateToPortrait && !autorotateToPortraitUpsideDown;
+        public static int width { get => turned ? device_height : device_width; set => device_width = value; }
+        public static int height { get => turned ? device_width : device_height; set => device_height = value; }
         // While auto-rotating, the device's screen shape tells the orientation, as on a phone.
         static ScreenOrientation requested = ScreenOrientation.AutoRotation;
         public static ScreenOrientation orientation
