@@ -179,7 +179,8 @@ public static class start
 	}
 
 	/// <summary>
-	/// What the screen looks like: the layout, the theme's colours and weather, the pad pointer and hints.
+	/// What the screen looks like: its texts, the layout, the theme's colours and weather, the pad pointer
+	/// and hints, the tutorial hints.
 	/// </summary>
 	static string look()
 	{
@@ -188,13 +189,19 @@ public static class start
 		foreach (Transform W in G.GAME.weatherFX) if (W.gameObject.activeSelf) weather += " " + W.name;
 		foreach (Transform H in new[] { G.GP.Y, G.GP.B, G.GP.A, G.GP.X })
 			if (H.gameObject.active) hints += " " + H.name + " " + cell(H.position);
+		// A tutorial hint shows while its hand is faded in; the move hint's hand comes and goes while
+		// its trail runs (in the level, without the d-pad).
+		string tutors = "";
+		foreach (tutor T in new[] { G.NUI.tutor_move.GetComponent<tutor>(), G.NUI.tutor_attak.GetComponent<tutor>(), G.NUI.tutor_item })
+			if (T.gameObject.active && (T.hendIM.color.a > 0 || T.typ == tutor._typ.move && T.PS.gameObject.activeSelf)) tutors += " " + T.typ;
 		GameObject sel = UnityEngine.EventSystems.EventSystem.current.currentSelectedGameObject;
-		// The texts of the screen's buttons and title, as the language files give them.
+		// Every text shown on the screen, translated or filled in by the game.
 		string texts = G.NUI.cur_group_S != null ? texts_under(G.NUI.cur_group_S.root.transform) : "";
 		return "look: " + (texts == "" ? "" : "texts" + texts + "\n  ") + (Screen.width >= Screen.height ? "landscape" : "portrait") + ", camera size " + G.Cam.orthographicSize.ToString("0.00")
 			+ ", logo " + (G.SFPS.MAIN.GAMELABLE.activeSelf ? "shown" : "hidden") + "\n  walls " + M.C01.GetColor("_TintColor") + ", water "
 			+ M.water.GetColor("_TintColor") + ", background " + M.back.GetColor("_Color") + ", weather" + (weather == "" ? " none" : weather)
-			+ "\n  pad pointer " + (G.GP.finger.gameObject.activeSelf && sel ? "on " + sel.name : "hidden") + ", hints" + (hints == "" ? " none" : hints);
+			+ "\n  pad pointer " + (G.GP.finger.gameObject.activeSelf && sel ? "on " + sel.name : "hidden") + ", hints" + (hints == "" ? " none" : hints)
+			+ "\n  tutorial hints" + (tutors == "" ? " none" : tutors);
 	}
 
 	static string texts_under(Transform P)
@@ -204,7 +211,7 @@ public static class start
 		{
 			if (!T.gameObject.activeSelf) continue;
 			Text X = T.GetComponent<Text>();
-			if (X && T.GetComponent<get_string>() && X.text != "") s += " [" + X.text + "]";
+			if (X && X.text != "") s += " [" + X.text + "]";
 			s += texts_under(T);
 		}
 		return s;
