@@ -88,9 +88,9 @@ public class nui : MonoBehaviour {
 
 	public List<_group> groups = new List<_group>();
 	public string cur_group = string.Empty;
-	public string last_group = string.Empty;
-	// The screens the player came through, last_group at the end.
+	// The screens the player came through; the last one is last_group.
 	List<string> way = new List<string>();
+	public string last_group { get { return way.Count > 0 ? way[way.Count - 1] : string.Empty; } }
 	[System.NonSerialized] public _group cur_group_S;	//null when the shown name has no group
 	/// <summary>
 	/// Answer of confirm_evacuation: 0 none yet, &lt; 0 stay, &gt; 0 leave.
@@ -170,7 +170,7 @@ public class nui : MonoBehaviour {
 	public void show_group(string name)
 	{
 		if (name != cur_group)
-			way.Add(last_group = cur_group);
+			way.Add(cur_group);
 		cur_group = name;
 		cur_group_S = null;
 		foreach (_group S in groups)
@@ -211,9 +211,7 @@ public class nui : MonoBehaviour {
 	{
 		int n = way.Count;
 		show_group(last_group);
-		if (n == 0) return;
-		way.RemoveRange(n - 1, way.Count - n + 1);
-		last_group = n > 1 ? way[n - 2] : string.Empty;
+		if (n > 0) way.RemoveRange(n - 1, way.Count - n + 1);
 	}
 
 	/// <summary>
