@@ -115,8 +115,8 @@ obj OBJ;
                         {
                             int i = 0;
                             // When the hero has under 2 life, entry 0 of the random table is never
-                            // picked.
-                            if (G.GAME.level.heroO.life < 2 ) { i = 1; }
+                            // picked, unless it is the only entry.
+                            if (G.GAME.level.heroO.life < 2 && a.RND.Count > 1) { i = 1; }
 
                             var I = UnityEngine.Random.Range(i, a.RND.Count);
                             if ((bool)a.RND[I]) o = a.RND[I];

@@ -258,14 +258,14 @@ public class ene : MonoBehaviour {
 
 					
 				}
-				
-				// A move out of the world cancels itself.
-				if(G.GAME.out_of_world(OBJ.Vto)) OBJ.Vto = OBJ.Vfrom;
-				
-				
-				
-				if(OBJ.Vto != OBJ.Vfrom) G.GAME.grid_move_obj (OBJ.Vfrom, OBJ.Vto, OBJ);
 			}
+			
+			// A move out of the world cancels itself, on patrol as in a chase.
+			if(G.GAME.out_of_world(OBJ.Vto)) OBJ.Vto = OBJ.Vfrom;
+			
+			
+			
+			if(OBJ.Vto != OBJ.Vfrom) G.GAME.grid_move_obj (OBJ.Vfrom, OBJ.Vto, OBJ);
 		}
 		
 			}

@@ -94,6 +94,16 @@ public class level_tests
 	}
 
 	[Fact]
+	public void a_patrolling_enemy_moves_in_the_grid_too()
+	{
+		open("lvl_3");
+		foreach (ene E in L.ENES) E.patrol_range = 1;
+		play.run("arrow right", "arrow left");
+		Assert.Contains(L.ENES, E => E.GetComponent<obj>().Vto != E.GetComponent<obj>().Vstart);
+		foreach (obj O in L.ENES.ConvertAll(E => E.GetComponent<obj>())) Assert.Equal(O, G.GAME.get_obj(O.Vto));
+	}
+
+	[Fact]
 	public void a_battery_on_its_place_opens_its_gate()
 	{
 		open("lvl_2");
@@ -195,6 +205,20 @@ public class level_tests
 		Assert.Equal(0, item("grenade").count);
 		Assert.Equal(1, item("grenade").modifer_count);
 		Assert.True(at(8, 3).eye_poison);
+	}
+
+	[Fact]
+	public void a_box_shot_by_a_hurt_hero_drops_its_only_loot()
+	{
+		open("lvl_3");
+		// a box whose random table holds only a health pack, pushed up a cell, then shot
+		rnd_obj R = new GameObject("health_only").AddComponent<rnd_obj>();
+		R.RND.Add(prefabs.get("health"));
+		G.GAME.add_obj("box", new Vector3(4, 0, 2)).GetComponent<box>().content = R.gameObject;
+		play.run("arrow left", "arrow up", "arrow down");
+		L.heroO.life = 1;
+		Assert.DoesNotContain("exception", play.run("tap cell 4 3"));
+		Assert.Equal("health", at(4, 3).name);
 	}
 
 	[Fact]
