@@ -31,7 +31,8 @@ public class catch_ene_eye_lvl : MonoBehaviour {
 	
 	/// <summary>
 	/// After every victim has found the hero, the trap opens and the indicator shows. Later calls
-	/// check the eye ring instead. An empty VICTIMS list counts as all victims found.
+	/// check the eye ring instead, until it has been closed once. An empty VICTIMS list counts as
+	/// all victims found.
 	/// </summary>
 	public void add_EV_check_catch_ene_eye_lvl(){
 		if (!main_door_open){
@@ -47,7 +48,8 @@ public class catch_ene_eye_lvl : MonoBehaviour {
 				show_vd();
 			}
 		}else{
-			check_catch_eye();
+			if (!fin1part)
+				check_catch_eye();
 			
 			// vd_alpha starts at 3 and drops 1 per second once the grow finishes, so the indicator
 			// is picked again about 18 seconds after it was shown.

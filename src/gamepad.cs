@@ -157,6 +157,7 @@ public class gamepad : MonoBehaviour
                 {
                     finger_start_from(true);
                 }
+                return;
             }
             // Selecting the button named PauseButton does not move the pointer.
             if (B != null && B != previousButton && B.transform.name != "PauseButton")

@@ -36,14 +36,14 @@ public class localization : MonoBehaviour {
 	
 	/// <summary>
 	/// Lines are "ID;text". Only the field after the first ';' is returned. The first matching line
-	/// wins. A missing ID or empty text returns "$"+ID.
+	/// wins. A missing ID, or a line with no text after it, returns "$"+ID.
 	/// </summary>
 	public string find_string(string ID){
 		string ret = "$"+ID;
 		foreach (string t in text){
 			string[] line = t.Split(";".ToCharArray());
 			if (line[0] == ID){
-				if (line[0] == ID & line[1] != string.Empty)
+				if (line[0] == ID & line.Length > 1 && line[1] != string.Empty)
 					ret = line[1];
 				break;
 			}

@@ -57,6 +57,7 @@ public class make_screenshot : MonoBehaviour {
 			RenderTexture.active = null;
 			Destroy(rt);
 			byte[] bytes = screenShot.EncodeToPNG();
+			Destroy(screenShot);
 			string filename = ScreenShotName(resWidth  * pow, resHeight  * pow, size.ToString());
 			System.IO.File.WriteAllBytes(filename, bytes);
 			Debug.Log(string.Format("Took screenshot to: {0}", filename));

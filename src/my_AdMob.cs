@@ -26,11 +26,12 @@ public class my_AdMob : MonoBehaviour {
     }
     
 	/// <summary>
-	/// Each call builds a new InterstitialAd with its own handlers. The Android unit ID is used on
-	/// every platform.
+	/// Each call releases the previous InterstitialAd and builds a new one with its own handlers.
+	/// The Android unit ID is used on every platform.
 	/// </summary>
 	public void RequestInterstitial()
 	{string adUnitId = interstitial_android;
+		if (interstitial != null) interstitial.Destroy();
 		interstitial = new InterstitialAd(adUnitId);
 		AdRequest request = new AdRequest.Builder().AddKeyword("game")
 			.SetGender(Gender.Male)

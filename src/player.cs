@@ -332,9 +332,8 @@ public class player : MonoBehaviour
 
         // coins are kept encoded in memory; every change goes through decod and cod.
         coins = G.cod(coins);
-        // _FirstDailyDate is parsed with the current culture, so the Month/Day/Year order depends
-        // on the device locale.
-        FirstDailyDate = Convert.ToDateTime(_FirstDailyDate);
+        // _FirstDailyDate is read as Month/Day/Year whatever the device locale.
+        FirstDailyDate = Convert.ToDateTime(_FirstDailyDate, System.Globalization.CultureInfo.InvariantCulture);
     }
 
     // Use this for initialization

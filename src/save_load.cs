@@ -327,8 +327,8 @@ public class save_load : MonoBehaviour  {
 		{
 			for (int G_i=0; G_i<G.GAME.levels_group.Length; G_i++)
 			{
-				// A missing key reads as 0.
-				G.GAME.levels_group[G_i].cur_lvl = PlayerPrefs.GetInt("levels_group_"+G_i+"_cur_lvl");
+				// A missing key (a group added since the save) keeps the group's cur_lvl.
+				G.GAME.levels_group[G_i].cur_lvl = PlayerPrefs.GetInt("levels_group_"+G_i+"_cur_lvl", G.GAME.levels_group[G_i].cur_lvl);
 			}
 			G.PL.cur_levels_group = PlayerPrefs.GetInt("cur_levels_group");
 		}
@@ -436,14 +436,14 @@ public class save_load : MonoBehaviour  {
 		
 		for (int G_i=0; G_i<G.GAME.levels_group.Length; G_i++)
 		{
+			for (int L_i=0; L_i<25; L_i++)
+			{
+				string level = G.GAME.levels_group[G_i].levels[L_i];
+				if(level != string.Empty)
+					all_count++;				
+			}
 			if(!G.GAME.levels_group[G_i].in_developing)
 			{
-				for (int L_i=0; L_i<25; L_i++)
-				{
-					string level = G.GAME.levels_group[G_i].levels[L_i];
-					if(level != string.Empty)
-						all_count++;				
-				}
 				int diff = all_count-G.GAME.levels_group[G_i].cur_lvl;
 				// Fully finished groups and in-development groups both record 0.
 				if(diff<1) diff = 0;

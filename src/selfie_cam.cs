@@ -96,6 +96,8 @@ public class selfie_cam : MonoBehaviour {
 		Texture2D tex = LoadPNG(Application.persistentDataPath + "/" + "FuryTurn "+ photos[cur_photo]+ ".png");
 		if(tex)
 		{
+			// The photo shown before is released.
+			Destroy(album_MAT.mainTexture);
 			album_MAT.mainTexture = tex;
 			album_photo_GO.active = true;
 		}
@@ -141,7 +143,8 @@ public class selfie_cam : MonoBehaviour {
 	{
 		RenderTexture.active = RTphoto;
 		// This reads the RenderTexture filled by the Render call in shot, so save_photo must run
-		// right after it.
+		// right after it. The previous shot is released.
+		Destroy(screenShot);
 		screenShot = new Texture2D(RTphoto.width, RTphoto.height);
 		screenShot.ReadPixels(new Rect(0, 0, RTphoto.width, RTphoto.height), 0,0);
 		screenShot.Apply();

@@ -251,7 +251,7 @@ public class trigger : MonoBehaviour {
 	{
 		List<ene> _enes = new List<ene> ();
 		obj _O = G.GAME.get_obj(transform.position,null);
-		ene _E = _O.GetComponent<ene> ();
+		ene _E = _O ? _O.GetComponent<ene> () : null;
 		// Only an ene on this cell with a negative npc is morphed.
 		if(_E!=null && _O.npc<0)
 		{
@@ -289,7 +289,8 @@ public class trigger : MonoBehaviour {
 	{
 		foreach(Transform CHILD in childs)
 		{
-			Destroy(CHILD.gameObject);
+			// A child trigger may have destroyed itself already.
+			if(CHILD) Destroy(CHILD.gameObject);
 		}
 		// G.GAME may be null by the time this runs, so level bookkeeping is skipped then.
 		if(G.GAME !=null)

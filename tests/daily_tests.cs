@@ -1,4 +1,5 @@
 using System;
+using System.Globalization;
 using System.Linq;
 using UnityEngine;
 using Xunit;
@@ -168,7 +169,11 @@ public class daily_tests
 	[Fact]
 	public void calendar_changes_the_date_between_the_first_day_and_today_and_closes_done_days()
 	{
-		play.fresh();
+		// the first day is read month first on a device whose locale puts the day first too
+		CultureInfo C = CultureInfo.CurrentCulture;
+		CultureInfo.CurrentCulture = new CultureInfo("en-GB");
+		try { play.fresh(); } finally { CultureInfo.CurrentCulture = C; }
+		Assert.Equal(new DateTime(2017, 1, 23), G.PL.FirstDailyDate);
 		G.PL.daily_open = true;
 		G.NUI.show_group("main_menu");
 		play.run("click daily");

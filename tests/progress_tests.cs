@@ -1,3 +1,4 @@
+using System.IO;
 using UnityEngine;
 using Xunit;
 
@@ -158,6 +159,13 @@ public class progress_tests
 		play.again();
 		Assert.True(G.GAME.CHARS[1].opened);
 		Assert.True(G.PL.enable_sound);
+		// a save from before the last group was added: that group keeps its first level
+		int first = G.GAME.levels_group[3].cur_lvl;
+		string saved = File.ReadAllText(Path.Combine(Application.persistentDataPath, "PlayerPrefs.txt"));
+		Application.persistentDataPath = Directory.CreateDirectory(Path.Combine(Application.persistentDataPath, "older")).FullName;
+		File.WriteAllText(Path.Combine(Application.persistentDataPath, "PlayerPrefs.txt"), saved.Replace("levels_group_3_cur_lvl", "gone"));
+		play.again();
+		Assert.Equal(first, G.GAME.levels_group[3].cur_lvl);
 	}
 
 	[Fact]

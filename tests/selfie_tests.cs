@@ -49,12 +49,16 @@ public class selfie_tests
 		Assert.Equal("- lvl 2", G.SC.photo_need_lvl.text);
 		Assert.True(G.SC.album_photo_GO.activeSelf);
 		Assert.Equal(G.SC.RTphoto.width, G.SC.album_MAT.mainTexture.width);
+		Texture shown = G.SC.album_MAT.mainTexture;
 		play.run("click prev");	// wraps round to the last photo, not taken yet
 		Assert.Equal("2/2", G.SC.photo_count.text);
 		Assert.Equal("- lvl 8", G.SC.photo_need_lvl.text);
 		Assert.False(G.SC.album_photo_GO.activeSelf);
 		play.run("click next");
 		Assert.Equal("1/2", G.SC.photo_count.text);
+		// the photo loaded again takes the place of the one shown before, which is released
+		Assert.False((bool)shown);
+		Assert.True((bool)G.SC.album_MAT.mainTexture);
 
 		// The photo's level holds the selfie place with that backdrop.
 		for (int i = 0; i < G.SC.photos.Length; i++)

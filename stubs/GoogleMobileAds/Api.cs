@@ -49,6 +49,9 @@ namespace GoogleMobileAds.Api
 
         public bool IsLoaded() { return loaded; }
 
+        /// Releases the ad: it is no longer loaded.
+        public void Destroy() { loaded = false; }
+
         /// An interstitial is shown once: after Show it must be loaded again.
         public void Show()
         {
