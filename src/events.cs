@@ -572,10 +572,10 @@ public class events : MonoBehaviour
             if (G.GAME.level.heroT)
             {
 
-                bool retch = false;
+                bool spawned = false;
                 // Removes destroyed children first, so that the cap of 11 below counts only live
                 // ones.
-                EV.E.isboss.childs.RemoveAll(GameObject => GameObject == null);
+                EV.E.isboss.childs.RemoveAll(child => child == null);
                 List<Vector3> POSs = new List<Vector3>();
 
                 // Scans a 9x9 square centred on the hero. The magnitude test skips the inner disc:
@@ -583,21 +583,21 @@ public class events : MonoBehaviour
                 // is kept.
                 for (int x = -4; x < 5; x++)
                 {
-                    Vector3 pos4 = G.GAME.level.heroT.position;
+                    Vector3 hero_pos = G.GAME.level.heroT.position;
                     for (int z = -4; z < 5; z++)
                     {
-                        Vector3 pos1 = pos4 + new Vector3(x, 0f, z);
+                        Vector3 cell = hero_pos + new Vector3(x, 0f, z);
 
                         if (new Vector3(x, 0, z).magnitude > 3f)
                         {
                             // A candidate cell must be inside the world, empty, and reachable from
                             // the hero within 8 steps by astar_alarm.
-                            if (!G.GAME.out_of_world(pos1) && !G.GAME.get_obj(pos1, null))
+                            if (!G.GAME.out_of_world(cell) && !G.GAME.get_obj(cell, null))
                             {
 
-                                if (G.GAME.astar_alarm(pos1, G.GAME.level.heroO, 8, false))
+                                if (G.GAME.astar_alarm(cell, G.GAME.level.heroO, 8, false))
                                 {
-                                    POSs.Add(pos1);
+                                    POSs.Add(cell);
                                 }
 
                             }
@@ -639,22 +639,22 @@ public class events : MonoBehaviour
                         // The child is created at EV.V. This event never assigns EV.V, so the
                         // spawn point is whatever the event was given. pos2 then moves the child
                         // onto its chosen cell.
-                        ene e1 = G.GAME.add_obj(enetype, EV.V).GetComponent<ene>();
+                        ene child = G.GAME.add_obj(enetype, EV.V).GetComponent<ene>();
                         // A child that lists itself in show_after stays hidden, with its mesh off,
                         // until EV_check_hiden_ene drops it from the list and plays its fall-in.
-                        e1.show_after.Add(e1.gameObject);
-                        G.GAME.level.ENES.Add(e1);
-                        e1.OBJ = e1.GetComponent<obj>();
-                        e1.fall_rnd_place = false;
-                        e1.OBJ.pos2(POSs[POSind]);
-                        e1.OBJ.enable_meshrender(false);
-                        retch = true;
-                        EV.E.isboss.childs.Add(e1.gameObject);
+                        child.show_after.Add(child.gameObject);
+                        G.GAME.level.ENES.Add(child);
+                        child.OBJ = child.GetComponent<obj>();
+                        child.fall_rnd_place = false;
+                        child.OBJ.pos2(POSs[POSind]);
+                        child.OBJ.enable_meshrender(false);
+                        spawned = true;
+                        EV.E.isboss.childs.Add(child.gameObject);
 
                         POSind++;
                     }
                 }
-                if (retch)
+                if (spawned)
                 {
                     add_EV("EV_check_hiden_ene", true);
                 }
@@ -671,8 +671,7 @@ public class events : MonoBehaviour
             // P1 is the centre of the boss footprint. Each hit cell is pushed away from it along
             // one axis.
             Vector3 P1 = EV.E.transform.position + new Vector3(0.5f, 0.5f, 0.5f);
-            Vector3 V1;
-            V1 = new Vector3();
+            Vector3 V1 = new Vector3();
             bool VELOC = false;
             foreach (aim._chain ch in EV.E.AIM.chain)
             {
