@@ -2120,19 +2120,19 @@ public class events : MonoBehaviour
     /// </summary>
     void EV_check_triggers()
     {
-        int f = G.GAME.level.TRIGGERS.Count;
-        for (int i = 0; i < f; i++)
+        int count = G.GAME.level.TRIGGERS.Count;
+        for (int i = 0; i < count; i++)
         {
             // A trigger's event may remove triggers from the list. In that case the index and the
             // bound are pulled back by the number removed, so the loop does not run past the end.
-            if (f > G.GAME.level.TRIGGERS.Count)
+            if (count > G.GAME.level.TRIGGERS.Count)
             {
-                i -= f - G.GAME.level.TRIGGERS.Count;
-                f = G.GAME.level.TRIGGERS.Count;
+                i -= count - G.GAME.level.TRIGGERS.Count;
+                count = G.GAME.level.TRIGGERS.Count;
             }
 
             trigger T = G.GAME.level.TRIGGERS[i];
-            bool vclare = false;
+            bool fired = false;
             obj o = G.GAME.get_obj(T.transform.position, null);
             obj heroO = G.GAME.level.heroO;
             if (G.GAME.level.lvl.controlable_ene)
@@ -2141,21 +2141,21 @@ public class events : MonoBehaviour
             }
             if (o && o == heroO && T.only_by_hero || o && !T.only_by_hero)
             {
-                vclare = true;
+                fired = true;
             }
-            if (!vclare)
+            if (!fired)
             {
                 foreach (Transform c in T.childs)
                 {
                     o = G.GAME.get_obj(c.position, null);
                     if (o && o == heroO && T.only_by_hero || o && !T.only_by_hero)
                     {
-                        vclare = true;
+                        fired = true;
                     }
                 }
             }
 
-            if (vclare)
+            if (fired)
             {
                 T.trigger_event.Invoke();
             }
