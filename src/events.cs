@@ -2340,7 +2340,7 @@ public class events : MonoBehaviour
             {
                 if (e.show_after.Count > 0)
                 {
-                    e.show_after.RemoveAll(GameObject => GameObject == null);
+                    e.show_after.RemoveAll(go => go == null);
                     List<GameObject> DD = new List<GameObject>();
                     foreach (GameObject go in e.show_after)
                     {
