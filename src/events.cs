@@ -2999,7 +2999,7 @@ public class events : MonoBehaviour
         {
             if (F.name == "evacuation_point")
             {
-                F.Targets.RemoveAll(GameObject => GameObject == null);
+                F.Targets.RemoveAll(go => go == null);
 
 
                 if (!F.gameObject.active && F.Targets.Count > 0)
@@ -4237,7 +4237,7 @@ public class events : MonoBehaviour
         {
             G.GAME.level.heroS.start_phase();
             // Destroyed followers are removed before start_phase is called on them.
-            G.GAME.level.heroS.victims.RemoveAll(obj => obj == null);
+            G.GAME.level.heroS.victims.RemoveAll(v => v == null);
             foreach (obj o in G.GAME.level.heroS.victims)
             {
 
