@@ -3433,7 +3433,6 @@ public class events : MonoBehaviour
                             if (!o.skip_dmg)
                             {
                                 o.skip_dmg = true;
-                                int p1 = o.life;
                                 if (o.life_enable)
                                 {
                                     o.substract_life(2);
@@ -3636,7 +3635,6 @@ public class events : MonoBehaviour
                     if (!o.skip_dmg)
                     {
                         o.skip_dmg = true;
-                        int p1 = o.life;
                         if (o.life_enable)
                         {
                             o.substract_life(2);
@@ -3822,8 +3820,7 @@ public class events : MonoBehaviour
                 if (ph <= 0.35f & EV.phase >= 0.35f)
                 {
                     Vector3 P1 = EV.E.transform.position + new Vector3(0.5f, 0.5f, 0.5f);
-                    Vector3 V1;
-                    V1 = new Vector3();
+                    Vector3 V1 = new Vector3();
                     bool VELOC = false;
                     foreach (aim._chain ch in EV.E.AIM.chain)
                     {
