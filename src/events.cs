@@ -2831,7 +2831,7 @@ public class events : MonoBehaviour
                 {
 
                     G.GAME.level.heroO.rope_node = null;
-                    G.GAME.level.heroT.eulerAngles = new Vector3(); ;
+                    G.GAME.level.heroT.eulerAngles = new Vector3();
                     // The drop back lasts 0.625 s (phase - 2, times 1.6). The hero is held at
                     // height 6 until 90% of the way, then lands.
                     float cc = Mathf.Clamp01((EV.phase - 2f) * 1.6f);
@@ -2912,7 +2912,7 @@ public class events : MonoBehaviour
                         G.PL.check_rate_before_fin_screen();
                     }
                     G.GAME.level.heroO.rope_node = null;
-                    G.GAME.level.heroT.eulerAngles = new Vector3(); ;
+                    G.GAME.level.heroT.eulerAngles = new Vector3();
                     G.GAME.level.heroT.position = G.GAME.level.heroO.Vto;
                     G.GAME.level.heroT.gameObject.active = false;
                     G.GAME.share_objs.copter_big.gameObject.active = false;
