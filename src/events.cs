@@ -3078,7 +3078,7 @@ public class events : MonoBehaviour
     void EV_start_burning_place()
     {
         bool phase_check = false;
-        float dist = 0f;
+        float max_closeness = 0f;
         foreach (Fobj F in G.GAME.level.BURNING_PLACE)
         {
             if (F.Targets.Count > 0)
@@ -3110,11 +3110,11 @@ public class events : MonoBehaviour
                     {
                         // Closeness falls by 0.125 per unit of distance. For example, 4 units
                         // gives 0.5. Places 7.2 units away or more (0.1 or less) make no sound.
-                        float DIST = Mathf.Clamp01(1f - (F.transform.position - G.GAME.level.heroT.position).magnitude * 0.125f);
+                        float closeness = Mathf.Clamp01(1f - (F.transform.position - G.GAME.level.heroT.position).magnitude * 0.125f);
 
-                        if (DIST > dist && DIST > 0.1f)
+                        if (closeness > max_closeness && closeness > 0.1f)
                         {
-                            dist = DIST;
+                            max_closeness = closeness;
                         }
 
                     }
@@ -3139,11 +3139,11 @@ public class events : MonoBehaviour
 
                 if (F.AUV.frame == 2 && G.GAME.level.heroT)
                 {
-                    float DIST = Mathf.Clamp01(1f - (F.transform.position - G.GAME.level.heroT.position).magnitude * 0.125f);
+                    float closeness = Mathf.Clamp01(1f - (F.transform.position - G.GAME.level.heroT.position).magnitude * 0.125f);
 
-                    if (DIST > dist && DIST > 0.1f)
+                    if (closeness > max_closeness && closeness > 0.1f)
                     {
-                        dist = DIST;
+                        max_closeness = closeness;
                     }
 
 
@@ -3155,9 +3155,9 @@ public class events : MonoBehaviour
         }
 
 
-        if (dist > 0)
+        if (max_closeness > 0)
         {
-            G.GAME.play_sound_volume("burning_place_start", dist * 0.5f);
+            G.GAME.play_sound_volume("burning_place_start", max_closeness * 0.5f);
         }
 
 
