@@ -3172,7 +3172,7 @@ public class events : MonoBehaviour
     /// </summary>
     void EV_check_burning_place()
     {
-        bool C1 = false;
+        bool NewBang = false;
         bool CBDeath = false;
         foreach (Fobj F in G.GAME.level.BURNING_PLACE)
         {
@@ -3196,7 +3196,7 @@ public class events : MonoBehaviour
                         CBDeath = true;
                         if (O.bang_on_death && O.life < 1)
                         {
-                            C1 = true;
+                            NewBang = true;
                         }
 
 
@@ -3218,7 +3218,7 @@ public class events : MonoBehaviour
             add_EV_check_npc_lifes(true);
         }
 
-        if (C1)
+        if (NewBang)
         {
             add_EV("EV_bangs_on_death", true);
 
