@@ -4267,7 +4267,7 @@ public class events : MonoBehaviour
         EV.phase = Mathf.Clamp01(EV.phase + Time.deltaTime * 6f);
 
         bool herostep = false;
-        bool evec = false;
+        bool enestep = false;
         foreach (obj o in G.GAME.level.OBJS)
         {
             if (o.Vto != o.Vfrom)
@@ -4301,11 +4301,11 @@ public class events : MonoBehaviour
                         herostep = true;
                     }
 
-                    if (!evec && o.name == "ene")
+                    if (!enestep && o.name == "ene")
                     {
                         if ((new Vector2(o.Vto.x - G.CamRoot.position.x, o.Vto.z - G.CamRoot.position.z)).magnitude < 5f)
                         {
-                            evec = true;
+                            enestep = true;
                         }
 
                     }
@@ -4356,7 +4356,7 @@ public class events : MonoBehaviour
         {
             G.GAME.play_sound("step_" + UnityEngine.Random.Range(1, 7).ToString(), true, true);
         }
-        if (evec)
+        if (enestep)
         {
             G.GAME.play_sound("bloob_fotstep", true, true);
         }
