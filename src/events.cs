@@ -2625,9 +2625,9 @@ public class events : MonoBehaviour
     {
         foreach (hider H in G.GAME.level.HIDERS)
         {
-            bool VALUE = H.hide;
+            bool was_hidden = H.hide;
             H.check_targets();
-            if (VALUE != H.hide)
+            if (was_hidden != H.hide)
             {
                 EV.phase = 0.01f;
             }
@@ -3265,9 +3265,9 @@ public class events : MonoBehaviour
 
         foreach (gate Gt in G.GAME.level.GATES)
         {
-            bool VALUE = Gt.opened;
+            bool was_opened = Gt.opened;
             Gt.check_gate(false);
-            if (!VALUE & Gt.opened)
+            if (!was_opened & Gt.opened)
             {
                 if (G.GAME.level.XEV_HIDERS)
                 {
