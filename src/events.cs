@@ -3456,18 +3456,18 @@ public class events : MonoBehaviour
                                     {
                                         Vector3 V1 = new Vector3(x, 0, z);
                                         Vector3 V2 = G.get_arrow(V1);
-                                        obj object1 = G.GAME.get_obj(o.Vto + V2, null);
+                                        obj dest_obj = G.GAME.get_obj(o.Vto + V2, null);
                                         bool outofworld = G.GAME.out_of_world(o.Vto + V2);
                                         bool isholeblock = false;
                                         // A ground block may be pushed onto a hole.
                                         // EV_ground_block_activate then fills the hole when the
                                         // slide ends.
-                                        if (!outofworld && o.name == "ground_block" && object1 && object1.name == "hole")
+                                        if (!outofworld && o.name == "ground_block" && dest_obj && dest_obj.name == "hole")
                                         {
                                             isholeblock = true;
                                         }
 
-                                        if (!object1 && !outofworld || isholeblock)
+                                        if (!dest_obj && !outofworld || isholeblock)
                                         {
                                             o.Vfrom = o.Vto;
                                             o.Vto = o.Vto + V2;
@@ -3656,15 +3656,15 @@ public class events : MonoBehaviour
                             {
                                 Vector3 V1 = (o.Vto - EV.V).normalized;
                                 Vector3 V2 = G.get_arrow(V1);
-                                obj object1 = G.GAME.get_obj(o.Vto + V2, null);
+                                obj dest_obj = G.GAME.get_obj(o.Vto + V2, null);
                                 bool outofworld = G.GAME.out_of_world(o.Vto + V2);
                                 bool isholeblock = false;
-                                if (!outofworld && o.name == "ground_block" && object1 && object1.name == "hole")
+                                if (!outofworld && o.name == "ground_block" && dest_obj && dest_obj.name == "hole")
                                 {
                                     isholeblock = true;
                                 }
 
-                                if (!object1 && !outofworld || isholeblock)
+                                if (!dest_obj && !outofworld || isholeblock)
                                 {
                                     o.Vfrom = o.Vto;
                                     o.Vto = o.Vto + V2;
