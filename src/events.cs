@@ -4705,13 +4705,13 @@ public class events : MonoBehaviour
     /// <summary>
     /// Always searches for "EV_move", whatever is passed in after.
     /// </summary>
-    public void Insert_after(_events EV, string after)
+    public void Insert_after(_events ev, string after)
     {
         for (int i = 0; i < EVS.Count; i++)
         {
             if (EVS[i].name == "EV_move")
             {
-                EVS.Insert(i + 1, EV);
+                EVS.Insert(i + 1, ev);
                 return;
             }
         }
