@@ -4688,11 +4688,11 @@ public class events : MonoBehaviour
         return returnList;
     }
 
-    public bool EV_exist(string STE)
+    public bool EV_exist(string EVstr)
     {
         for (int i = 0; i < EVS.Count; i++)
         {
-            if (EVS[i].name == STE)
+            if (EVS[i].name == EVstr)
             {
                 return true;
             }
