@@ -2925,11 +2925,11 @@ public class events : MonoBehaviour
 
                     // Turns the evacuation smoke back on. EV_check_EPoint_targets turned it off
                     // when it started this event.
-                    Fobj L = G.GAME.get_Fobj(G.GAME.level.heroT.position, null);
+                    Fobj EPoint = G.GAME.get_Fobj(G.GAME.level.heroT.position, null);
 
-                    L.transform.GetChild(0).GetChild(0).GetComponent<ParticleSystem>().enableEmission = true;
-                    L.transform.GetChild(0).GetChild(1).GetComponent<ParticleSystem>().enableEmission = true;
-                    L.transform.GetChild(0).GetChild(2).GetComponent<ParticleSystem>().enableEmission = true;
+                    EPoint.transform.GetChild(0).GetChild(0).GetComponent<ParticleSystem>().enableEmission = true;
+                    EPoint.transform.GetChild(0).GetChild(1).GetComponent<ParticleSystem>().enableEmission = true;
+                    EPoint.transform.GetChild(0).GetChild(2).GetComponent<ParticleSystem>().enableEmission = true;
                 }
 
             }
