@@ -2624,9 +2624,9 @@ public class events : MonoBehaviour
     {
         foreach (hider H in G.GAME.level.HIDERS)
         {
-            bool VALUE = H.hide;
+            bool was_hidden = H.hide;
             H.check_targets();
-            if (VALUE != H.hide)
+            if (was_hidden != H.hide)
             {
                 EV.phase = 0.01f;
             }
@@ -2830,7 +2830,7 @@ public class events : MonoBehaviour
                 {
 
                     G.GAME.level.heroO.rope_node = null;
-                    G.GAME.level.heroT.eulerAngles = new Vector3(); ;
+                    G.GAME.level.heroT.eulerAngles = new Vector3();
                     // The drop back lasts 0.625 s (phase - 2, times 1.6). The hero is held at
                     // height 6 until 90% of the way, then lands.
                     float cc = Mathf.Clamp01((EV.phase - 2f) * 1.6f);
@@ -2911,7 +2911,7 @@ public class events : MonoBehaviour
                         G.PL.check_rate_before_fin_screen();
                     }
                     G.GAME.level.heroO.rope_node = null;
-                    G.GAME.level.heroT.eulerAngles = new Vector3(); ;
+                    G.GAME.level.heroT.eulerAngles = new Vector3();
                     G.GAME.level.heroT.position = G.GAME.level.heroO.Vto;
                     G.GAME.level.heroT.gameObject.active = false;
                     G.GAME.share_objs.copter_big.gameObject.active = false;
@@ -2924,11 +2924,11 @@ public class events : MonoBehaviour
 
                     // Turns the evacuation smoke back on. EV_check_EPoint_targets turned it off
                     // when it started this event.
-                    Fobj L = G.GAME.get_Fobj(G.GAME.level.heroT.position, null);
+                    Fobj EPoint = G.GAME.get_Fobj(G.GAME.level.heroT.position, null);
 
-                    L.transform.GetChild(0).GetChild(0).GetComponent<ParticleSystem>().enableEmission = true;
-                    L.transform.GetChild(0).GetChild(1).GetComponent<ParticleSystem>().enableEmission = true;
-                    L.transform.GetChild(0).GetChild(2).GetComponent<ParticleSystem>().enableEmission = true;
+                    EPoint.transform.GetChild(0).GetChild(0).GetComponent<ParticleSystem>().enableEmission = true;
+                    EPoint.transform.GetChild(0).GetChild(1).GetComponent<ParticleSystem>().enableEmission = true;
+                    EPoint.transform.GetChild(0).GetChild(2).GetComponent<ParticleSystem>().enableEmission = true;
                 }
 
             }
@@ -2998,7 +2998,7 @@ public class events : MonoBehaviour
         {
             if (F.name == "evacuation_point")
             {
-                F.Targets.RemoveAll(GameObject => GameObject == null);
+                F.Targets.RemoveAll(go => go == null);
 
 
                 if (!F.gameObject.active && F.Targets.Count > 0)
@@ -3077,7 +3077,7 @@ public class events : MonoBehaviour
     void EV_start_burning_place()
     {
         bool phase_check = false;
-        float dist = 0f;
+        float max_closeness = 0f;
         foreach (Fobj F in G.GAME.level.BURNING_PLACE)
         {
             if (F.Targets.Count > 0)
@@ -3109,11 +3109,11 @@ public class events : MonoBehaviour
                     {
                         // Closeness falls by 0.125 per unit of distance. For example, 4 units
                         // gives 0.5. Places 7.2 units away or more (0.1 or less) make no sound.
-                        float DIST = Mathf.Clamp01(1f - (F.transform.position - G.GAME.level.heroT.position).magnitude * 0.125f);
+                        float closeness = Mathf.Clamp01(1f - (F.transform.position - G.GAME.level.heroT.position).magnitude * 0.125f);
 
-                        if (DIST > dist && DIST > 0.1f)
+                        if (closeness > max_closeness && closeness > 0.1f)
                         {
-                            dist = DIST;
+                            max_closeness = closeness;
                         }
 
                     }
@@ -3138,11 +3138,11 @@ public class events : MonoBehaviour
 
                 if (F.AUV.frame == 2 && G.GAME.level.heroT)
                 {
-                    float DIST = Mathf.Clamp01(1f - (F.transform.position - G.GAME.level.heroT.position).magnitude * 0.125f);
+                    float closeness = Mathf.Clamp01(1f - (F.transform.position - G.GAME.level.heroT.position).magnitude * 0.125f);
 
-                    if (DIST > dist && DIST > 0.1f)
+                    if (closeness > max_closeness && closeness > 0.1f)
                     {
-                        dist = DIST;
+                        max_closeness = closeness;
                     }
 
 
@@ -3154,9 +3154,9 @@ public class events : MonoBehaviour
         }
 
 
-        if (dist > 0)
+        if (max_closeness > 0)
         {
-            G.GAME.play_sound_volume("burning_place_start", dist * 0.5f);
+            G.GAME.play_sound_volume("burning_place_start", max_closeness * 0.5f);
         }
 
 
@@ -3171,7 +3171,7 @@ public class events : MonoBehaviour
     /// </summary>
     void EV_check_burning_place()
     {
-        bool C1 = false;
+        bool NewBang = false;
         bool CBDeath = false;
         foreach (Fobj F in G.GAME.level.BURNING_PLACE)
         {
@@ -3195,7 +3195,7 @@ public class events : MonoBehaviour
                         CBDeath = true;
                         if (O.bang_on_death && O.life < 1)
                         {
-                            C1 = true;
+                            NewBang = true;
                         }
 
 
@@ -3217,7 +3217,7 @@ public class events : MonoBehaviour
             add_EV_check_npc_lifes(true);
         }
 
-        if (C1)
+        if (NewBang)
         {
             add_EV("EV_bangs_on_death", true);
 
@@ -3264,9 +3264,9 @@ public class events : MonoBehaviour
 
         foreach (gate Gt in G.GAME.level.GATES)
         {
-            bool VALUE = Gt.opened;
+            bool was_opened = Gt.opened;
             Gt.check_gate(false);
-            if (!VALUE & Gt.opened)
+            if (!was_opened & Gt.opened)
             {
                 if (G.GAME.level.XEV_HIDERS)
                 {
@@ -3432,7 +3432,6 @@ public class events : MonoBehaviour
                             if (!o.skip_dmg)
                             {
                                 o.skip_dmg = true;
-                                int p1 = o.life;
                                 if (o.life_enable)
                                 {
                                     o.substract_life(2);
@@ -3456,18 +3455,18 @@ public class events : MonoBehaviour
                                     {
                                         Vector3 V1 = new Vector3(x, 0, z);
                                         Vector3 V2 = G.get_arrow(V1);
-                                        obj object1 = G.GAME.get_obj(o.Vto + V2, null);
+                                        obj dest_obj = G.GAME.get_obj(o.Vto + V2, null);
                                         bool outofworld = G.GAME.out_of_world(o.Vto + V2);
                                         bool isholeblock = false;
                                         // A ground block may be pushed onto a hole.
                                         // EV_ground_block_activate then fills the hole when the
                                         // slide ends.
-                                        if (!outofworld && o.name == "ground_block" && object1 && object1.name == "hole")
+                                        if (!outofworld && o.name == "ground_block" && dest_obj && dest_obj.name == "hole")
                                         {
                                             isholeblock = true;
                                         }
 
-                                        if (!object1 && !outofworld || isholeblock)
+                                        if (!dest_obj && !outofworld || isholeblock)
                                         {
                                             o.Vfrom = o.Vto;
                                             o.Vto = o.Vto + V2;
@@ -3635,7 +3634,6 @@ public class events : MonoBehaviour
                     if (!o.skip_dmg)
                     {
                         o.skip_dmg = true;
-                        int p1 = o.life;
                         if (o.life_enable)
                         {
                             o.substract_life(2);
@@ -3657,15 +3655,15 @@ public class events : MonoBehaviour
                             {
                                 Vector3 V1 = (o.Vto - EV.V).normalized;
                                 Vector3 V2 = G.get_arrow(V1);
-                                obj object1 = G.GAME.get_obj(o.Vto + V2, null);
+                                obj dest_obj = G.GAME.get_obj(o.Vto + V2, null);
                                 bool outofworld = G.GAME.out_of_world(o.Vto + V2);
                                 bool isholeblock = false;
-                                if (!outofworld && o.name == "ground_block" && object1 && object1.name == "hole")
+                                if (!outofworld && o.name == "ground_block" && dest_obj && dest_obj.name == "hole")
                                 {
                                     isholeblock = true;
                                 }
 
-                                if (!object1 && !outofworld || isholeblock)
+                                if (!dest_obj && !outofworld || isholeblock)
                                 {
                                     o.Vfrom = o.Vto;
                                     o.Vto = o.Vto + V2;
@@ -3821,8 +3819,7 @@ public class events : MonoBehaviour
                 if (ph <= 0.35f & EV.phase >= 0.35f)
                 {
                     Vector3 P1 = EV.E.transform.position + new Vector3(0.5f, 0.5f, 0.5f);
-                    Vector3 V1;
-                    V1 = new Vector3();
+                    Vector3 V1 = new Vector3();
                     bool VELOC = false;
                     foreach (aim._chain ch in EV.E.AIM.chain)
                     {
@@ -4236,7 +4233,7 @@ public class events : MonoBehaviour
         {
             G.GAME.level.heroS.start_phase();
             // Destroyed followers are removed before start_phase is called on them.
-            G.GAME.level.heroS.victims.RemoveAll(obj => obj == null);
+            G.GAME.level.heroS.victims.RemoveAll(v => v == null);
             foreach (obj o in G.GAME.level.heroS.victims)
             {
 
@@ -4269,7 +4266,7 @@ public class events : MonoBehaviour
         EV.phase = Mathf.Clamp01(EV.phase + Time.deltaTime * 6f);
 
         bool herostep = false;
-        bool evec = false;
+        bool enestep = false;
         foreach (obj o in G.GAME.level.OBJS)
         {
             if (o.Vto != o.Vfrom)
@@ -4303,11 +4300,11 @@ public class events : MonoBehaviour
                         herostep = true;
                     }
 
-                    if (!evec && o.name == "ene")
+                    if (!enestep && o.name == "ene")
                     {
                         if ((new Vector2(o.Vto.x - G.CamRoot.position.x, o.Vto.z - G.CamRoot.position.z)).magnitude < 5f)
                         {
-                            evec = true;
+                            enestep = true;
                         }
 
                     }
@@ -4358,7 +4355,7 @@ public class events : MonoBehaviour
         {
             G.GAME.play_sound("step_" + UnityEngine.Random.Range(1, 7).ToString(), true, true);
         }
-        if (evec)
+        if (enestep)
         {
             G.GAME.play_sound("bloob_fotstep", true, true);
         }
@@ -4690,11 +4687,11 @@ public class events : MonoBehaviour
         return returnList;
     }
 
-    public bool EV_exist(string STE)
+    public bool EV_exist(string EVstr)
     {
         for (int i = 0; i < EVS.Count; i++)
         {
-            if (EVS[i].name == STE)
+            if (EVS[i].name == EVstr)
             {
                 return true;
             }
@@ -4707,13 +4704,13 @@ public class events : MonoBehaviour
     /// <summary>
     /// Always searches for "EV_move", whatever is passed in after.
     /// </summary>
-    public void Insert_after(_events EV, string after)
+    public void Insert_after(_events ev, string after)
     {
         for (int i = 0; i < EVS.Count; i++)
         {
             if (EVS[i].name == "EV_move")
             {
-                EVS.Insert(i + 1, EV);
+                EVS.Insert(i + 1, ev);
                 return;
             }
         }
