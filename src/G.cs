@@ -1473,26 +1473,25 @@ public class G : MonoBehaviour
     /// </summary>
     public static Vector3 grid_pos(Vector3 pos)
     {
-        float A = 0f;
-        A = 0.5f;
+        float A = 0.5f;
         if (pos.x < 0f)
         {
             A = -0.5f;
         }
-        float num = (float)((int)(pos.x / 1f + A));
+        float x = (int)(pos.x + A);
         A = 0.5f;
         if (pos.y < 0f)
         {
             A = -0.5f;
         }
-        float num2 = (float)((int)(pos.y / 1f + A));
+        float y = (int)(pos.y + A);
         A = 0.5f;
         if (pos.z < 0f)
         {
             A = -0.5f;
         }
-        float num3 = (float)((int)(pos.z / 1f + A));
-        return new Vector3(num, num2, num3);
+        float z = (int)(pos.z + A);
+        return new Vector3(x, y, z);
     }
 
     /// <summary>
