@@ -501,13 +501,13 @@ public class G : MonoBehaviour
             // Objects register themselves through add_to_G_OBJS. build_grid then reads
             // level.OBJS[0] for its starting bounds, so this has to run first and level.OBJS must
             // not be empty.
-            obj[] A = FindObjectsOfType(typeof(obj)) as obj[];
-            Fobj[] B = FindObjectsOfType(typeof(Fobj)) as Fobj[];
-            foreach (obj O in A)
+            obj[] all_objs = FindObjectsOfType(typeof(obj)) as obj[];
+            Fobj[] all_Fobjs = FindObjectsOfType(typeof(Fobj)) as Fobj[];
+            foreach (obj O in all_objs)
             {
                 O.add_to_G_OBJS();
             }
-            foreach (Fobj FO in B)
+            foreach (Fobj FO in all_Fobjs)
             {
                 if (!level.FOBJS.Contains(FO)) level.FOBJS.Add(FO);
             }
@@ -594,12 +594,12 @@ public class G : MonoBehaviour
     /// </summary>
     void build_grid()
     {
-        obj[] G = FindObjectsOfType(typeof(obj)) as obj[];
+        obj[] all_objs = FindObjectsOfType(typeof(obj)) as obj[];
         float min_pos_x = level.OBJS[0].transform.position.x;
         float min_pos_z = level.OBJS[0].transform.position.z;
         float max_pos_x = min_pos_x;
         float max_pos_z = min_pos_z;
-        foreach (obj O in G)
+        foreach (obj O in all_objs)
         {
             if (O.transform.position.x < min_pos_x)
                 min_pos_x = O.transform.position.x;
@@ -628,7 +628,6 @@ public class G : MonoBehaviour
         float GX = max_pos_x - min_pos_x + 1;
         float GZ = max_pos_z - min_pos_z + 1;
         level.grid = new _grid[(int)GX, (int)GZ];
-        int ugi = 0;
         for (int i = 0; i < level.grid.GetLength(0); i++)
             for (int j = 0; j < level.grid.GetLength(1); j++)
             {
@@ -640,7 +639,7 @@ public class G : MonoBehaviour
         // Moving the level root moves every child. Checkpoint positions are stored values rather
         // than transforms, so they are shifted by hand below.
         level.lvl.transform.position -= offset;
-        foreach (obj O in G)
+        foreach (obj O in all_objs)
         {
             O.checkpoint_place -= offset;
             O.pos2(O.transform.position);
