@@ -250,8 +250,6 @@ public class G : MonoBehaviour
             List<_grid> summa = new List<_grid>();
             level.grid[isX, isZ].A = 0;
             summa.Add(level.grid[isX, isZ]);
-            int proverka = 0;
-            int finded = -1;
             int _X = 0;
             int _Z = 0;
             for (int step = 1; step < search_depth + 1; step++)
@@ -259,7 +257,6 @@ public class G : MonoBehaviour
                 List<_grid> newsumma = new List<_grid>();
                 foreach (_grid GD in summa)
                 {
-                    proverka++;
                     for (int dir = 0; dir < 4; dir++)
                     {
                         _X = GD.X;
@@ -306,7 +303,6 @@ public class G : MonoBehaviour
             List<_grid> summa = new List<_grid>();
             level.grid[isX, isZ].A = 0;
             summa.Add(level.grid[isX, isZ]);
-            int proverka = 0;
             int finded = -1;
             int _X = 0;
             int _Z = 0;
@@ -315,7 +311,6 @@ public class G : MonoBehaviour
                 List<_grid> newsumma = new List<_grid>();
                 foreach (_grid GD in summa)
                 {
-                    proverka++;
                     for (int dir = 0; dir < 4; dir++)
                     {
                         _X = GD.X;
