@@ -979,7 +979,7 @@ public class G : MonoBehaviour
     {
         int XI = Mathf.RoundToInt(pos.x);
         int YI = Mathf.RoundToInt(pos.z);
-        level.grid[XI, YI].objs.RemoveAll(obj => obj == null);//очистка от неуничтоженных объектов
+        level.grid[XI, YI].objs.RemoveAll(o => o == null);//очистка от неуничтоженных объектов
     }
 
     public void grid_remove_obj(Vector3 pos, obj OBJ)
