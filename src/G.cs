@@ -1226,14 +1226,14 @@ public class G : MonoBehaviour
     /// </summary>
     void LateUpdate()
     {
-        bool fl = false;
-        if (level.cinematic_mod) fl = true;
+        bool hold_cam = false;
+        if (level.cinematic_mod) hold_cam = true;
         else
         {
-            if (EV.EVS.Count > 0) fl = EV.EVS[0].hold_cam;
-            if (!fl && NUI.cur_group == "fin_daily_screen") fl = true;
+            if (EV.EVS.Count > 0) hold_cam = EV.EVS[0].hold_cam;
+            if (!hold_cam && NUI.cur_group == "fin_daily_screen") hold_cam = true;
         }
-        if (!fl)
+        if (!hold_cam)
         {
             if ((bool)GAME.level.lvl && (bool)GAME.level.lvl.controlable_ene)
                 CamRoot.position = Vector3.Lerp(CamRoot.position, GAME.level.lvl.controlable_ene.Vto, Time.deltaTime * 5f);
