@@ -1535,19 +1535,17 @@ public class G : MonoBehaviour
     {
         if (G.PL.enable_sound)
         {
-            bool V = true;
-            if(V)
-                foreach (AudioSource A in audio.Asource)
+            foreach (AudioSource A in audio.Asource)
+            {
+                if (!A.isPlaying)
                 {
-                    if (!A.isPlaying)
-                    {
-                        A.clip = AC;
-                        A.Play();
-                        A.volume = 1f;
-                        A.pitch = 1.0f;
-                        return;
-                    }
+                    A.clip = AC;
+                    A.Play();
+                    A.volume = 1f;
+                    A.pitch = 1.0f;
+                    return;
                 }
+            }
         }
         return;
     }
