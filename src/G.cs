@@ -1554,7 +1554,7 @@ public class G : MonoBehaviour
     {
         if (G.PL.enable_sound)
         {
-            bool V = true;
+            bool can_play = true;
             // When multiplay is false, the sound is skipped if the same clip started less than 0.1
             // s ago.
             if (!multiplay)
@@ -1562,11 +1562,11 @@ public class G : MonoBehaviour
                 foreach (AudioSource A in audio.Asource)
                     if (A.isPlaying && A.clip.name == name && A.time < 0.1f)
                     {
-                        V = false;
+                        can_play = false;
                         break;
                     }
             }
-            if (V)
+            if (can_play)
             {
                 foreach (AudioClip F in audio.Aclip)
                 {
