@@ -818,9 +818,9 @@ public class G : MonoBehaviour
     /// </summary>
     public void load_next_level()
     {
-        string false_name2 = level.name.Replace("lvl_", string.Empty);
+        string num_text = level.name.Replace("lvl_", string.Empty);
         int curLVL = 0;
-        if (int.TryParse(false_name2, out curLVL))
+        if (int.TryParse(num_text, out curLVL))
             curLVL++;
         string tname = "lvl_" + curLVL.ToString();
         print(tname);
