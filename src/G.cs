@@ -206,12 +206,12 @@ public class G : MonoBehaviour
     {
         List<_chars> result = new List<_chars>();
         int n = source.Count;
-        int ply;
+        int pick;
         for (int i = 0; i < n; i++)
         {
-            ply = Random.Range(0, source.Count);
-            result.Add(source[ply]);
-            source.RemoveAt(ply);
+            pick = Random.Range(0, source.Count);
+            result.Add(source[pick]);
+            source.RemoveAt(pick);
         }
         return result;
     }
@@ -1698,14 +1698,14 @@ public class G : MonoBehaviour
     {
         Vector3 arrow = new Vector3();
         // Random.Range with int arguments excludes the upper bound, so 0..3.
-        int IO = Random.Range(0, 4);
-        if (IO == 0)
+        int dir = Random.Range(0, 4);
+        if (dir == 0)
             arrow = new Vector3(1, 0, 0);
-        if (IO == 1)
+        if (dir == 1)
             arrow = new Vector3(-1, 0, 0);
-        if (IO == 2)
+        if (dir == 2)
             arrow = new Vector3(0, 0, 1);
-        if (IO == 3)
+        if (dir == 3)
             arrow = new Vector3(0, 0, -1);
         return arrow;
     }
