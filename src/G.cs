@@ -379,8 +379,8 @@ public class G : MonoBehaviour
     }
 
     /// <summary>
-    /// The comment notes that a child's Start can run before the parent's Awake, so the statics are
-    /// set here rather than in Start.
+    /// A child's Start can run before the parent's Awake, so the statics are set here rather than
+    /// in Start.
     /// </summary>
     void Awake()//у дочерних объектов Start вызывается раньше чем Awake у родителя, поэтому Start лучше не использовать
     {
@@ -720,7 +720,7 @@ public class G : MonoBehaviour
                 first_end_phase--;
                 if (first_end_phase == 0)
                 {
-                    // The comment marks this flag as debug; it is set on the first post-load pass.
+                    // A debug flag, set on the first post-load pass.
                     hide_batery_sound = true;//debug
                     if (unload_on_start)
                     {
