@@ -978,21 +978,21 @@ public class G : MonoBehaviour
     public void grid_clear_obj(Vector3 pos)
     {
         int XI = Mathf.RoundToInt(pos.x);
-        int YI = Mathf.RoundToInt(pos.z);
-        level.grid[XI, YI].objs.RemoveAll(o => o == null);//очистка от неуничтоженных объектов
+        int ZI = Mathf.RoundToInt(pos.z);
+        level.grid[XI, ZI].objs.RemoveAll(o => o == null);//очистка от неуничтоженных объектов
     }
 
     public void grid_remove_obj(Vector3 pos, obj OBJ)
     {
         int XI = Mathf.RoundToInt(pos.x);
-        int YI = Mathf.RoundToInt(pos.z);
-        level.grid[XI, YI].objs.Remove(OBJ);
+        int ZI = Mathf.RoundToInt(pos.z);
+        level.grid[XI, ZI].objs.Remove(OBJ);
     }
     public void grid_remove_Fobj(Vector3 pos, Fobj FOBJ)
     {
         int XI = Mathf.RoundToInt(pos.x);
-        int YI = Mathf.RoundToInt(pos.z);
-        level.grid[XI, YI].Fobjs.Remove(FOBJ);
+        int ZI = Mathf.RoundToInt(pos.z);
+        level.grid[XI, ZI].Fobjs.Remove(FOBJ);
     }
 
     /// <summary>
@@ -1002,16 +1002,16 @@ public class G : MonoBehaviour
     public void grid_add_obj(Vector3 pos, obj OBJ)
     {
         int XI = Mathf.RoundToInt(pos.x);
-        int YI = Mathf.RoundToInt(pos.z);
-        if (!level.grid[XI, YI].objs.Contains(OBJ))
-            level.grid[XI, YI].objs.Add(OBJ);
+        int ZI = Mathf.RoundToInt(pos.z);
+        if (!level.grid[XI, ZI].objs.Contains(OBJ))
+            level.grid[XI, ZI].objs.Add(OBJ);
     }
     public void grid_add_Fobj(Vector3 pos, Fobj FOBJ)
     {
         int XI = Mathf.RoundToInt(pos.x);
-        int YI = Mathf.RoundToInt(pos.z);
-        if (!level.grid[XI, YI].Fobjs.Contains(FOBJ))
-            level.grid[XI, YI].Fobjs.Add(FOBJ);
+        int ZI = Mathf.RoundToInt(pos.z);
+        if (!level.grid[XI, ZI].Fobjs.Contains(FOBJ))
+            level.grid[XI, ZI].Fobjs.Add(FOBJ);
     }
 
     /// <summary>
@@ -1021,12 +1021,12 @@ public class G : MonoBehaviour
     public void grid_move_obj(Vector3 pos_from, Vector3 pos_to, obj OBJ)
     {
         int XI = Mathf.RoundToInt(pos_from.x);
-        int YI = Mathf.RoundToInt(pos_from.z);
-        level.grid[XI, YI].objs.Remove(OBJ);
+        int ZI = Mathf.RoundToInt(pos_from.z);
+        level.grid[XI, ZI].objs.Remove(OBJ);
         XI = Mathf.RoundToInt(pos_to.x);
-        YI = Mathf.RoundToInt(pos_to.z);
-        if (!level.grid[XI, YI].objs.Contains(OBJ))
-            level.grid[XI, YI].objs.Add(OBJ);
+        ZI = Mathf.RoundToInt(pos_to.z);
+        if (!level.grid[XI, ZI].objs.Contains(OBJ))
+            level.grid[XI, ZI].objs.Add(OBJ);
     }
 
     public void select_hero_item_if_no_ev(string NAME)
@@ -1643,19 +1643,19 @@ public class G : MonoBehaviour
     public obj get_obj(Vector3 pos, obj exclude = null)
     {
         int XI = Mathf.RoundToInt(pos.x);
-        int YI = Mathf.RoundToInt(pos.z);
-        if (XI > -1 & XI < level.grid.GetLength(0) & YI > -1 & YI < level.grid.GetLength(1))
+        int ZI = Mathf.RoundToInt(pos.z);
+        if (XI > -1 & XI < level.grid.GetLength(0) & ZI > -1 & ZI < level.grid.GetLength(1))
         {
-            if (level.grid[XI, YI].objs.Count > 0)
+            if (level.grid[XI, ZI].objs.Count > 0)
             {
-                foreach (obj O in level.grid[XI, YI].objs)
+                foreach (obj O in level.grid[XI, ZI].objs)
                     if (O != exclude && !O.hide_from_get_obj)
                     {
                         if (O)
                             return O;
                         else
                         {
-                            level.grid[XI, YI].objs.Remove(O);
+                            level.grid[XI, ZI].objs.Remove(O);
                             return get_obj(pos, exclude);
                         }
                     }
@@ -1667,12 +1667,12 @@ public class G : MonoBehaviour
     public Fobj get_Fobj(Vector3 pos, obj exclude = null)
     {
         int XI = Mathf.RoundToInt(pos.x);
-        int YI = Mathf.RoundToInt(pos.z);
-        if (XI > -1 & XI < level.grid.GetLength(0) & YI > -1 & YI < level.grid.GetLength(1))
+        int ZI = Mathf.RoundToInt(pos.z);
+        if (XI > -1 & XI < level.grid.GetLength(0) & ZI > -1 & ZI < level.grid.GetLength(1))
         {
-            if (level.grid[XI, YI].Fobjs.Count > 0)
+            if (level.grid[XI, ZI].Fobjs.Count > 0)
             {
-                foreach (Fobj O in level.grid[XI, YI].Fobjs)
+                foreach (Fobj O in level.grid[XI, ZI].Fobjs)
                     if (O != exclude)
                     {
                         return O;
@@ -1688,8 +1688,8 @@ public class G : MonoBehaviour
     public bool out_of_world(Vector3 pos)
     {
         int XI = Mathf.RoundToInt(pos.x);
-        int YI = Mathf.RoundToInt(pos.z);
-        if (XI > -1 & XI < level.grid.GetLength(0) & YI > -1 & YI < level.grid.GetLength(1))
+        int ZI = Mathf.RoundToInt(pos.z);
+        if (XI > -1 & XI < level.grid.GetLength(0) & ZI > -1 & ZI < level.grid.GetLength(1))
             return false;
         return true;
     }
