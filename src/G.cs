@@ -206,12 +206,12 @@ public class G : MonoBehaviour
     {
         List<_chars> result = new List<_chars>();
         int n = source.Count;
-        int ply;
+        int pick;
         for (int i = 0; i < n; i++)
         {
-            ply = Random.Range(0, source.Count);
-            result.Add(source[ply]);
-            source.RemoveAt(ply);
+            pick = Random.Range(0, source.Count);
+            result.Add(source[pick]);
+            source.RemoveAt(pick);
         }
         return result;
     }
@@ -250,8 +250,6 @@ public class G : MonoBehaviour
             List<_grid> summa = new List<_grid>();
             level.grid[isX, isZ].A = 0;
             summa.Add(level.grid[isX, isZ]);
-            int proverka = 0;
-            int finded = -1;
             int _X = 0;
             int _Z = 0;
             for (int step = 1; step < search_depth + 1; step++)
@@ -259,7 +257,6 @@ public class G : MonoBehaviour
                 List<_grid> newsumma = new List<_grid>();
                 foreach (_grid GD in summa)
                 {
-                    proverka++;
                     for (int dir = 0; dir < 4; dir++)
                     {
                         _X = GD.X;
@@ -306,7 +303,6 @@ public class G : MonoBehaviour
             List<_grid> summa = new List<_grid>();
             level.grid[isX, isZ].A = 0;
             summa.Add(level.grid[isX, isZ]);
-            int proverka = 0;
             int finded = -1;
             int _X = 0;
             int _Z = 0;
@@ -315,7 +311,6 @@ public class G : MonoBehaviour
                 List<_grid> newsumma = new List<_grid>();
                 foreach (_grid GD in summa)
                 {
-                    proverka++;
                     for (int dir = 0; dir < 4; dir++)
                     {
                         _X = GD.X;
@@ -384,8 +379,8 @@ public class G : MonoBehaviour
     }
 
     /// <summary>
-    /// The comment notes that a child's Start can run before the parent's Awake, so the statics are
-    /// set here rather than in Start.
+    /// A child's Start can run before the parent's Awake, so the statics are set here rather than
+    /// in Start.
     /// </summary>
     void Awake()//у дочерних объектов Start вызывается раньше чем Awake у родителя, поэтому Start лучше не использовать
     {
@@ -501,13 +496,13 @@ public class G : MonoBehaviour
             // Objects register themselves through add_to_G_OBJS. build_grid then reads
             // level.OBJS[0] for its starting bounds, so this has to run first and level.OBJS must
             // not be empty.
-            obj[] A = FindObjectsOfType(typeof(obj)) as obj[];
-            Fobj[] B = FindObjectsOfType(typeof(Fobj)) as Fobj[];
-            foreach (obj O in A)
+            obj[] all_objs = FindObjectsOfType(typeof(obj)) as obj[];
+            Fobj[] all_Fobjs = FindObjectsOfType(typeof(Fobj)) as Fobj[];
+            foreach (obj O in all_objs)
             {
                 O.add_to_G_OBJS();
             }
-            foreach (Fobj FO in B)
+            foreach (Fobj FO in all_Fobjs)
             {
                 if (!level.FOBJS.Contains(FO)) level.FOBJS.Add(FO);
             }
@@ -594,12 +589,12 @@ public class G : MonoBehaviour
     /// </summary>
     void build_grid()
     {
-        obj[] G = FindObjectsOfType(typeof(obj)) as obj[];
+        obj[] all_objs = FindObjectsOfType(typeof(obj)) as obj[];
         float min_pos_x = level.OBJS[0].transform.position.x;
         float min_pos_z = level.OBJS[0].transform.position.z;
         float max_pos_x = min_pos_x;
         float max_pos_z = min_pos_z;
-        foreach (obj O in G)
+        foreach (obj O in all_objs)
         {
             if (O.transform.position.x < min_pos_x)
                 min_pos_x = O.transform.position.x;
@@ -628,7 +623,6 @@ public class G : MonoBehaviour
         float GX = max_pos_x - min_pos_x + 1;
         float GZ = max_pos_z - min_pos_z + 1;
         level.grid = new _grid[(int)GX, (int)GZ];
-        int ugi = 0;
         for (int i = 0; i < level.grid.GetLength(0); i++)
             for (int j = 0; j < level.grid.GetLength(1); j++)
             {
@@ -640,7 +634,7 @@ public class G : MonoBehaviour
         // Moving the level root moves every child. Checkpoint positions are stored values rather
         // than transforms, so they are shifted by hand below.
         level.lvl.transform.position -= offset;
-        foreach (obj O in G)
+        foreach (obj O in all_objs)
         {
             O.checkpoint_place -= offset;
             O.pos2(O.transform.position);
@@ -726,7 +720,7 @@ public class G : MonoBehaviour
                 first_end_phase--;
                 if (first_end_phase == 0)
                 {
-                    // The comment marks this flag as debug; it is set on the first post-load pass.
+                    // A debug flag, set on the first post-load pass.
                     hide_batery_sound = true;//debug
                     if (unload_on_start)
                     {
@@ -824,9 +818,9 @@ public class G : MonoBehaviour
     /// </summary>
     public void load_next_level()
     {
-        string false_name2 = level.name.Replace("lvl_", string.Empty);
+        string num_text = level.name.Replace("lvl_", string.Empty);
         int curLVL = 0;
-        if (int.TryParse(false_name2, out curLVL))
+        if (int.TryParse(num_text, out curLVL))
             curLVL++;
         string tname = "lvl_" + curLVL.ToString();
         print(tname);
@@ -984,21 +978,21 @@ public class G : MonoBehaviour
     public void grid_clear_obj(Vector3 pos)
     {
         int XI = Mathf.RoundToInt(pos.x);
-        int YI = Mathf.RoundToInt(pos.z);
-        level.grid[XI, YI].objs.RemoveAll(obj => obj == null);//очистка от неуничтоженных объектов
+        int ZI = Mathf.RoundToInt(pos.z);
+        level.grid[XI, ZI].objs.RemoveAll(o => o == null);//очистка от неуничтоженных объектов
     }
 
     public void grid_remove_obj(Vector3 pos, obj OBJ)
     {
         int XI = Mathf.RoundToInt(pos.x);
-        int YI = Mathf.RoundToInt(pos.z);
-        level.grid[XI, YI].objs.Remove(OBJ);
+        int ZI = Mathf.RoundToInt(pos.z);
+        level.grid[XI, ZI].objs.Remove(OBJ);
     }
     public void grid_remove_Fobj(Vector3 pos, Fobj FOBJ)
     {
         int XI = Mathf.RoundToInt(pos.x);
-        int YI = Mathf.RoundToInt(pos.z);
-        level.grid[XI, YI].Fobjs.Remove(FOBJ);
+        int ZI = Mathf.RoundToInt(pos.z);
+        level.grid[XI, ZI].Fobjs.Remove(FOBJ);
     }
 
     /// <summary>
@@ -1008,16 +1002,16 @@ public class G : MonoBehaviour
     public void grid_add_obj(Vector3 pos, obj OBJ)
     {
         int XI = Mathf.RoundToInt(pos.x);
-        int YI = Mathf.RoundToInt(pos.z);
-        if (!level.grid[XI, YI].objs.Contains(OBJ))
-            level.grid[XI, YI].objs.Add(OBJ);
+        int ZI = Mathf.RoundToInt(pos.z);
+        if (!level.grid[XI, ZI].objs.Contains(OBJ))
+            level.grid[XI, ZI].objs.Add(OBJ);
     }
     public void grid_add_Fobj(Vector3 pos, Fobj FOBJ)
     {
         int XI = Mathf.RoundToInt(pos.x);
-        int YI = Mathf.RoundToInt(pos.z);
-        if (!level.grid[XI, YI].Fobjs.Contains(FOBJ))
-            level.grid[XI, YI].Fobjs.Add(FOBJ);
+        int ZI = Mathf.RoundToInt(pos.z);
+        if (!level.grid[XI, ZI].Fobjs.Contains(FOBJ))
+            level.grid[XI, ZI].Fobjs.Add(FOBJ);
     }
 
     /// <summary>
@@ -1027,12 +1021,12 @@ public class G : MonoBehaviour
     public void grid_move_obj(Vector3 pos_from, Vector3 pos_to, obj OBJ)
     {
         int XI = Mathf.RoundToInt(pos_from.x);
-        int YI = Mathf.RoundToInt(pos_from.z);
-        level.grid[XI, YI].objs.Remove(OBJ);
+        int ZI = Mathf.RoundToInt(pos_from.z);
+        level.grid[XI, ZI].objs.Remove(OBJ);
         XI = Mathf.RoundToInt(pos_to.x);
-        YI = Mathf.RoundToInt(pos_to.z);
-        if (!level.grid[XI, YI].objs.Contains(OBJ))
-            level.grid[XI, YI].objs.Add(OBJ);
+        ZI = Mathf.RoundToInt(pos_to.z);
+        if (!level.grid[XI, ZI].objs.Contains(OBJ))
+            level.grid[XI, ZI].objs.Add(OBJ);
     }
 
     public void select_hero_item_if_no_ev(string NAME)
@@ -1232,14 +1226,14 @@ public class G : MonoBehaviour
     /// </summary>
     void LateUpdate()
     {
-        bool fl = false;
-        if (level.cinematic_mod) fl = true;
+        bool hold_cam = false;
+        if (level.cinematic_mod) hold_cam = true;
         else
         {
-            if (EV.EVS.Count > 0) fl = EV.EVS[0].hold_cam;
-            if (!fl && NUI.cur_group == "fin_daily_screen") fl = true;
+            if (EV.EVS.Count > 0) hold_cam = EV.EVS[0].hold_cam;
+            if (!hold_cam && NUI.cur_group == "fin_daily_screen") hold_cam = true;
         }
-        if (!fl)
+        if (!hold_cam)
         {
             if ((bool)GAME.level.lvl && (bool)GAME.level.lvl.controlable_ene)
                 CamRoot.position = Vector3.Lerp(CamRoot.position, GAME.level.lvl.controlable_ene.Vto, Time.deltaTime * 5f);
@@ -1473,26 +1467,25 @@ public class G : MonoBehaviour
     /// </summary>
     public static Vector3 grid_pos(Vector3 pos)
     {
-        float A = 0f;
-        A = 0.5f;
+        float A = 0.5f;
         if (pos.x < 0f)
         {
             A = -0.5f;
         }
-        float num = (float)((int)(pos.x / 1f + A));
+        float x = (int)(pos.x + A);
         A = 0.5f;
         if (pos.y < 0f)
         {
             A = -0.5f;
         }
-        float num2 = (float)((int)(pos.y / 1f + A));
+        float y = (int)(pos.y + A);
         A = 0.5f;
         if (pos.z < 0f)
         {
             A = -0.5f;
         }
-        float num3 = (float)((int)(pos.z / 1f + A));
-        return new Vector3(num, num2, num3);
+        float z = (int)(pos.z + A);
+        return new Vector3(x, y, z);
     }
 
     /// <summary>
@@ -1542,19 +1535,17 @@ public class G : MonoBehaviour
     {
         if (G.PL.enable_sound)
         {
-            bool V = true;
-            if(V)
-                foreach (AudioSource A in audio.Asource)
+            foreach (AudioSource A in audio.Asource)
+            {
+                if (!A.isPlaying)
                 {
-                    if (!A.isPlaying)
-                    {
-                        A.clip = AC;
-                        A.Play();
-                        A.volume = 1f;
-                        A.pitch = 1.0f;
-                        return;
-                    }
+                    A.clip = AC;
+                    A.Play();
+                    A.volume = 1f;
+                    A.pitch = 1.0f;
+                    return;
                 }
+            }
         }
         return;
     }
@@ -1563,7 +1554,7 @@ public class G : MonoBehaviour
     {
         if (G.PL.enable_sound)
         {
-            bool V = true;
+            bool can_play = true;
             // When multiplay is false, the sound is skipped if the same clip started less than 0.1
             // s ago.
             if (!multiplay)
@@ -1571,11 +1562,11 @@ public class G : MonoBehaviour
                 foreach (AudioSource A in audio.Asource)
                     if (A.isPlaying && A.clip.name == name && A.time < 0.1f)
                     {
-                        V = false;
+                        can_play = false;
                         break;
                     }
             }
-            if (V)
+            if (can_play)
             {
                 foreach (AudioClip F in audio.Aclip)
                 {
@@ -1652,19 +1643,19 @@ public class G : MonoBehaviour
     public obj get_obj(Vector3 pos, obj exclude = null)
     {
         int XI = Mathf.RoundToInt(pos.x);
-        int YI = Mathf.RoundToInt(pos.z);
-        if (XI > -1 & XI < level.grid.GetLength(0) & YI > -1 & YI < level.grid.GetLength(1))
+        int ZI = Mathf.RoundToInt(pos.z);
+        if (XI > -1 & XI < level.grid.GetLength(0) & ZI > -1 & ZI < level.grid.GetLength(1))
         {
-            if (level.grid[XI, YI].objs.Count > 0)
+            if (level.grid[XI, ZI].objs.Count > 0)
             {
-                foreach (obj O in level.grid[XI, YI].objs)
+                foreach (obj O in level.grid[XI, ZI].objs)
                     if (O != exclude && !O.hide_from_get_obj)
                     {
                         if (O)
                             return O;
                         else
                         {
-                            level.grid[XI, YI].objs.Remove(O);
+                            level.grid[XI, ZI].objs.Remove(O);
                             return get_obj(pos, exclude);
                         }
                     }
@@ -1676,12 +1667,12 @@ public class G : MonoBehaviour
     public Fobj get_Fobj(Vector3 pos, obj exclude = null)
     {
         int XI = Mathf.RoundToInt(pos.x);
-        int YI = Mathf.RoundToInt(pos.z);
-        if (XI > -1 & XI < level.grid.GetLength(0) & YI > -1 & YI < level.grid.GetLength(1))
+        int ZI = Mathf.RoundToInt(pos.z);
+        if (XI > -1 & XI < level.grid.GetLength(0) & ZI > -1 & ZI < level.grid.GetLength(1))
         {
-            if (level.grid[XI, YI].Fobjs.Count > 0)
+            if (level.grid[XI, ZI].Fobjs.Count > 0)
             {
-                foreach (Fobj O in level.grid[XI, YI].Fobjs)
+                foreach (Fobj O in level.grid[XI, ZI].Fobjs)
                     if (O != exclude)
                     {
                         return O;
@@ -1697,8 +1688,8 @@ public class G : MonoBehaviour
     public bool out_of_world(Vector3 pos)
     {
         int XI = Mathf.RoundToInt(pos.x);
-        int YI = Mathf.RoundToInt(pos.z);
-        if (XI > -1 & XI < level.grid.GetLength(0) & YI > -1 & YI < level.grid.GetLength(1))
+        int ZI = Mathf.RoundToInt(pos.z);
+        if (XI > -1 & XI < level.grid.GetLength(0) & ZI > -1 & ZI < level.grid.GetLength(1))
             return false;
         return true;
     }
@@ -1707,14 +1698,14 @@ public class G : MonoBehaviour
     {
         Vector3 arrow = new Vector3();
         // Random.Range with int arguments excludes the upper bound, so 0..3.
-        int IO = Random.Range(0, 4);
-        if (IO == 0)
+        int dir = Random.Range(0, 4);
+        if (dir == 0)
             arrow = new Vector3(1, 0, 0);
-        if (IO == 1)
+        if (dir == 1)
             arrow = new Vector3(-1, 0, 0);
-        if (IO == 2)
+        if (dir == 2)
             arrow = new Vector3(0, 0, 1);
-        if (IO == 3)
+        if (dir == 3)
             arrow = new Vector3(0, 0, -1);
         return arrow;
     }
