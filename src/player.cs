@@ -141,8 +141,8 @@ public class player : MonoBehaviour
         G.NUI.report_level_stat();
 
         //show rate
-        bool uFlag = false;
-        string s = string.Empty;
+        bool ask_rate = false;
+        string rate_key = string.Empty;
         // Only the first 25 levels of the current group are searched; lvl_N keeps its old value if
         // the level is not found there.
         for (int l = 0; l < 25; l++)
@@ -154,21 +154,21 @@ public class player : MonoBehaviour
                 {
                     // The key includes the version string, so each new version asks for a rating
                     // again at the same level, e.g. "rate_lg0_lvl_5_V0.1".
-                    s = "rate_lg" + G.PL.cur_levels_group + "_" + G.GAME.levels_group[G.PL.cur_levels_group].levels[l] + "_V" + version;
+                    rate_key = "rate_lg" + G.PL.cur_levels_group + "_" + G.GAME.levels_group[G.PL.cur_levels_group].levels[l] + "_V" + version;
 
-                    if (!PlayerPrefs.HasKey(s))
-                        uFlag = true;
+                    if (!PlayerPrefs.HasKey(rate_key))
+                        ask_rate = true;
                 }
                 break;
             }
         }
 
-        if(uFlag)
+        if(ask_rate)
         {
             G.NUI.show_group("rate_game_1");
             // Marks the prompt as shown; only the key's presence is checked, the stored 0 is not
             // read.
-            PlayerPrefs.SetInt(s, 0);
+            PlayerPrefs.SetInt(rate_key, 0);
         }
         else
         {
@@ -407,7 +407,7 @@ public class player : MonoBehaviour
 
     public void add_opened_victims()
     {
-        bool oFlag = false;
+        bool level_found = false;
         foreach (_global_progress file in saved_npc) // for all files
         {
             if (file.level == G.GAME.level.name) //for current level name
@@ -416,12 +416,12 @@ public class player : MonoBehaviour
                 if (file.count < saved_lvl_victims)
                     file.count = saved_lvl_victims;
 
-                oFlag = true; // to skip adding to stat! 
+                level_found = true; // to skip adding to stat! 
                 break;
             }
         }
         //if no current level name in the file list, add a new level name with count victims in it!
-        if (!oFlag)
+        if (!level_found)
         {
             _global_progress file = new _global_progress();
             file.level = G.GAME.level.name;
