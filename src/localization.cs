@@ -40,11 +40,11 @@ public class localization : MonoBehaviour {
 	/// </summary>
 	public string find_string(string ID){
 		string ret = "$"+ID;
-		foreach (string t in text){
-			string[] line = t.Split(";".ToCharArray());
-			if (line[0] == ID){
-				if (line[0] == ID & line.Length > 1 && line[1] != string.Empty)
-					ret = line[1];
+		foreach (string line in text){
+			string[] fields = line.Split(";".ToCharArray());
+			if (fields[0] == ID){
+				if (fields[0] == ID & fields.Length > 1 && fields[1] != string.Empty)
+					ret = fields[1];
 				break;
 			}
 		}
