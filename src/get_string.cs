@@ -23,17 +23,17 @@ public class get_string : MonoBehaviour {
 	public void GET(){
 		string Ret = string.Empty;
 		if (ID.Count > 0){
-			foreach (string i in ID) {
-				if (i != "n>" & i != "s>"){
-					if (i.Length > 0 && i.Substring(0,1) == "$"){
-						Ret += i.Substring(1,i.Length-1);
-					}else if(i.Length > 0){
-						Ret += G.LOC.find_string(i);
+			foreach (string token in ID) {
+				if (token != "n>" & token != "s>"){
+					if (token.Length > 0 && token.Substring(0,1) == "$"){
+						Ret += token.Substring(1,token.Length-1);
+					}else if(token.Length > 0){
+						Ret += G.LOC.find_string(token);
 					}
 				}
-				if (i == "s>")
+				if (token == "s>")
 					Ret += " ";
-				if (i == "n>")
+				if (token == "n>")
 					Ret += "\n";
 			}			
 		}
