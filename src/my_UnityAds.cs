@@ -28,9 +28,8 @@ public class my_UnityAds : MonoBehaviour {
 	
 	void Start () {
 		
-		string gameId = null;
 		// The Android game ID is used on every platform.
-		gameId = androidGameId;
+		string gameId = androidGameId;
 		if (Advertisement.isSupported && !Advertisement.isInitialized) {
 			Advertisement.Initialize (gameId, testMode);
 		}
