@@ -114,8 +114,7 @@ public class set_fps : MonoBehaviour {
 				// on a steady 0.25 s grid.
 				nextUpdate += 1/updateRate;
 				// Frames counted over a quarter second, times 4. Example: 15 frames gives 60.
-				String F = ((int)(frameCount*updateRate)).ToString();
-				T.text = "fps "+F + " size" + new Vector2(Screen.currentResolution.width,(float)Screen.currentResolution.height ).ToString() +
+				T.text = "fps "+((int)(frameCount*updateRate)).ToString() + " size" + new Vector2(Screen.currentResolution.width,Screen.currentResolution.height ).ToString() +
 					" / " + G.PL.default_resolution;
 				frameCount = 0;
 			}
