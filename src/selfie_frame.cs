@@ -64,13 +64,13 @@ public class selfie_frame : MonoBehaviour {
 	{
 		// Factors run -1, 1, 3, 5 and so on. Layers with a factor above 0 grow 5% per unit, so the
 		// layer at 3 is scaled 1.15.
-		float count = -1;
+		float scale_factor = -1;
 		foreach (Transform T in deep) 
 		{
-			if(count>0)
-				T.localScale = new Vector3(1,1,1)*(1+count*0.05f);
+			if(scale_factor>0)
+				T.localScale = new Vector3(1,1,1)*(1+scale_factor*0.05f);
 			
-			count+=2;
+			scale_factor+=2;
 		}
 		
 		Vector3 direction =  Input.acceleration - offset;
@@ -100,11 +100,11 @@ public class selfie_frame : MonoBehaviour {
 		// Maximum shift per unit of factor is 0.2*50 = 10 local units. The hero (factor -1) moves
 		// opposite to the others.
 		direction *= -greater;
-		float cc = -1;
+		float shift_factor = -1;
 		foreach (Transform T in deep) 
 		{
-			T.localPosition = Vector3.Lerp(T.localPosition, direction*cc, Time.deltaTime*3.5f);
-			cc+=2;
+			T.localPosition = Vector3.Lerp(T.localPosition, direction*shift_factor, Time.deltaTime*3.5f);
+			shift_factor+=2;
 		}
 	}
 	
