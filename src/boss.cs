@@ -197,7 +197,7 @@ public class _sounds
         {
         // Minions that were destroyed leave null entries, so these are removed before the cap of 5
         // is checked.
-        childs.RemoveAll(GameObject => GameObject == null);
+        childs.RemoveAll(child => child == null);
         if (childs.Count < 5)
             if (child_culldown < 0)
                 {
@@ -241,9 +241,9 @@ public class _sounds
                 ENE.wait_attak = true;
             else
                 {
-                bool b = true;
+                bool can_move = true;
                 // The 0.5 offset measures from the centre of the 2x2 body rather than its corner.
-                Vector3 V3 = new Vector3(); V3 = (G.GAME.level.heroT.position - transform.position - new Vector3(0.5f, 0, 0.5f)).normalized;
+                Vector3 V3 = (G.GAME.level.heroT.position - transform.position - new Vector3(0.5f, 0, 0.5f)).normalized;
                 Vector3 arrow = G.get_arrow(V3);
 
                 // The whole body moves only when every part's target cell is free and inside the
@@ -251,10 +251,10 @@ public class _sounds
                 foreach (obj OBJ in BODYOBJS)
                 if (G.GAME.get_obj(OBJ.Vfrom+arrow) || G.GAME.out_of_world(OBJ.Vfrom + arrow))
                     {
-                    b = false; break;
+                    can_move = false; break;
                 }
 
-                if (b)
+                if (can_move)
                 {
                 foreach (obj OBJ in BODYOBJS)
                     {
@@ -276,12 +276,12 @@ public class _sounds
 
                     {
                     arrow = G.rnd_arrow();
-                    b = true;
+                    can_move = true;
                     foreach (obj OBJ in BODYOBJS)  if (G.GAME.get_obj(OBJ.Vfrom + arrow) || G.GAME.out_of_world(OBJ.Vfrom + arrow))
                             {
-                            b = false; break;
+                            can_move = false; break;
                             }
-                     if (b)
+                     if (can_move)
                         {
                         foreach (obj OBJ in BODYOBJS)
                             {
@@ -345,24 +345,24 @@ public class _sounds
             }
         else
             {
-            Vector3 V3 = new Vector3(); V3 = (G.GAME.level.heroT.position - transform.position - new Vector3(0.5f, 0, 0.5f)).normalized;
+            Vector3 V3 = (G.GAME.level.heroT.position - transform.position - new Vector3(0.5f, 0, 0.5f)).normalized;
             Vector3 arrow = G.get_arrow(V3);
 
-            float culldown = 5;
+            float near_range = 5;
             // When the hero is within 5 cells on both axes, half the time the boss steps in a
             // random direction.
             if (Random.Range(0, 2) == 0)
-                if (Mathf.Abs(G.GAME.level.heroT.position.x - transform.position.x) < culldown)
-                    if (Mathf.Abs(G.GAME.level.heroT.position.z - transform.position.z) < culldown)
+                if (Mathf.Abs(G.GAME.level.heroT.position.x - transform.position.x) < near_range)
+                    if (Mathf.Abs(G.GAME.level.heroT.position.z - transform.position.z) < near_range)
                         arrow = G.rnd_arrow();
 
-            bool b = true;
+            bool can_move = true;
             foreach (obj OBJ in BODYOBJS)
                 if (G.GAME.get_obj(OBJ.Vfrom + arrow) || G.GAME.out_of_world(OBJ.Vfrom + arrow))
                     {
-                    b = false; break;
+                    can_move = false; break;
                     }
-            if (b)
+            if (can_move)
                 {
                 foreach (obj OBJ in BODYOBJS)
                     {
@@ -373,13 +373,13 @@ public class _sounds
             else
                 {
                 arrow = G.rnd_arrow();
-                b = true;
+                can_move = true;
                 foreach (obj OBJ in BODYOBJS)
                     if (G.GAME.get_obj(OBJ.Vfrom + arrow) || G.GAME.out_of_world(OBJ.Vfrom + arrow))
                         {
-                        b = false; break;
+                        can_move = false; break;
                         }
-                if (b)
+                if (can_move)
                     {
                     foreach (obj OBJ in BODYOBJS)
                         {
@@ -402,7 +402,7 @@ public class _sounds
 		if(life>0)
 		{
 		TM.gameObject.active=true;
-		if((bool)G.GAME.level.heroO)
+		if(G.GAME.level.heroO)
 		
 			if(!G.GAME.skip_AI_start || G.GAME.skip_AI_start)
 			{
@@ -435,7 +435,7 @@ public class _sounds
 		}
 			
 		if(ENE.wait_attak)
-		if((bool)G.GAME.level.heroT)
+		if(G.GAME.level.heroT)
 		{
 		ENE.target=G.GAME.level.heroT;
 		G.EV.add_EV_ene_attak(ENE,ENE.target.GetComponent<obj>());
@@ -487,7 +487,7 @@ public class _sounds
 
 
 		if(ENE.wait_attak )
-			if((bool)G.GAME.level.heroT)
+			if(G.GAME.level.heroT)
 			{
 				G.EV.add_EV("EV_boss2_attak",true,ENE);
 				ENE.wait_attak=false;
@@ -504,10 +504,10 @@ public class _sounds
 	/// </summary>
 	public void check_life()
 	{
-		bool b = false;
+		bool counted = false;
 		foreach(obj OBJ in BODYOBJS) if(OBJ.life<10)
         {
-            if (!b) { life -= 10 - OBJ.life; b = true; }
+            if (!counted) { life -= 10 - OBJ.life; counted = true; }
             OBJ.life= 10;
             
         }
@@ -543,7 +543,7 @@ public class _sounds
                                 if (E.OBJ.npc < 0)
                                     E.OBJ.life = 0;
 
-                        foreach (wall W in G.GAME.level.WALLS) if ((bool)W)
+                        foreach (wall W in G.GAME.level.WALLS) if (W)
                                 if (W.GetComponent<obj>().life_enable)
                                     W.GetComponent<obj>().life = 0;
 
