@@ -81,7 +81,7 @@ public class ene : MonoBehaviour {
 			if(!G.GAME.level.AIMS.Contains(AIM)) G.GAME.level.AIMS.Add (AIM);
 		}
 
-		show_after.RemoveAll(GameObject => GameObject == null);
+		show_after.RemoveAll(GO => GO == null);
 		// Enemies with show_after entries stay hidden and skip their AI while that list holds
 		// anything.
 		if(show_after.Count>0)
@@ -206,8 +206,7 @@ public class ene : MonoBehaviour {
 					// Shooters always head straight; others choose straight or A* with even odds.
 					if(shooting_aiming || Random.Range(0, 2) == 0) //usual atacking
 					{
-						Vector3 TO = new Vector3();
-						TO = (target.GetComponent<obj>().Vfrom - transform.position).normalized;
+						Vector3 TO = (target.GetComponent<obj>().Vfrom - transform.position).normalized;
 						
 						if(shooting_aiming)
 						{
