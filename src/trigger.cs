@@ -28,16 +28,16 @@ public class trigger : MonoBehaviour {
 	{
 		//работает с уничтоженными
 		//убир€ем null(уничтоженные)
-		childs.RemoveAll(delegate (Transform Transform) 
+		childs.RemoveAll(delegate (Transform child) 
 		{ 
 			// Entries destroyed in the scene show up as null and are dropped before use.
-			return Transform == null; } );
+			return child == null; } );
 			//помечаем детей
-			foreach(Transform CHILDS in childs)
+			foreach(Transform CHILD in childs)
 			{
 				// Every listed entry must carry a trigger component. Its own list is emptied so
 				// that destroying it does not cascade further.
-				trigger _T = CHILDS.GetComponent<trigger>();
+				trigger _T = CHILD.GetComponent<trigger>();
 				_T.childs = new List<Transform>(); //не удал€ем, просто чистим
 				
 				_T.is_child = true;
