@@ -79,14 +79,14 @@ public class gamepad : MonoBehaviour
     {
         if (G.NUI.cur_group_S != null && G.NUI.cur_group_S.GP_start_from_button.Count > 0 && ES.enabled == true)
         {
-            foreach (Button B in G.NUI.cur_group_S.GP_start_from_button)
+            foreach (Button butt in G.NUI.cur_group_S.GP_start_from_button)
             {
-                if (B.gameObject.active == true && B.interactable == true)
+                if (butt.gameObject.active == true && butt.interactable == true)
                 {
-                    EventSystem.current.SetSelectedGameObject(B.gameObject);
+                    EventSystem.current.SetSelectedGameObject(butt.gameObject);
                     previousButton = null;
                     finger_MR.enabled = visible_finger;
-                    finger_to_Button(B);
+                    finger_to_Button(butt);
                     waiting_next_nui_group = false;
                     break;
                 }
@@ -146,8 +146,8 @@ public class gamepad : MonoBehaviour
             }
             
           
-            Button B = SO.GetComponent<Button>();
-            if (B == null || (B != null && B.interactable == false))
+            Button butt = SO.GetComponent<Button>();
+            if (butt == null || (butt != null && butt.interactable == false))
             {
                 if (G.NUI.cur_group_S != null)
                 {
@@ -160,11 +160,11 @@ public class gamepad : MonoBehaviour
                 return;
             }
             // Selecting the button named PauseButton does not move the pointer.
-            if (B != null && B != previousButton && B.transform.name != "PauseButton")
+            if (butt != null && butt != previousButton && butt.transform.name != "PauseButton")
             {
-                finger_to_Button(B);
+                finger_to_Button(butt);
             }
-            previousButton = B;
+            previousButton = butt;
         }
     }
 
