@@ -29,7 +29,7 @@ public class Fobj : MonoBehaviour {
 		}
 		if(name == "evacuation_point"){
 			// Targets destroyed since setup are dropped before counting.
-			Targets.RemoveAll((GameObject)=>{ return GameObject==null; });
+			Targets.RemoveAll((GO)=>{ return GO==null; });
 			if(Targets.Count > 0){
 				// Hides the point while any target remains.
 				gameObject.active = false;

@@ -18,14 +18,14 @@ obj OBJ;
 	void Start () {
 	
 	OBJ = transform.GetComponent<obj>();
-	childs.RemoveAll(box => box == null);
+	childs.RemoveAll(B => B == null);
 	}
 	
 	
 	//============================ shuffle_content ===================
 	public void shuffle_content()
 	{
-	childs.RemoveAll(box => box == null);
+	childs.RemoveAll(B => B == null);
 	// Contents are spread over the shuffled boxes; boxes left over once the contents run out get
 	// null, so a group with 3 boxes and 1 item ends with 2 empty boxes.
 	if(childs.Count>0)

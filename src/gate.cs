@@ -31,7 +31,7 @@ OBJ = transform.GetComponent<obj>();
 	G.GAME.level.GATES.Add(this);
 
 
-	gobjs.RemoveAll(GameObject => GameObject == null);
+	gobjs.RemoveAll(GO => GO == null);
 
 
 
@@ -112,7 +112,7 @@ public void check_gate(bool immediately)
 
 		if (special_opened == false)
 			{
-		    gobjs.RemoveAll(GameObject => GameObject == null);
+		    gobjs.RemoveAll(GO => GO == null);
          	if (gobjs.Count > 0)
 				{
 				opened = false;

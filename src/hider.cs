@@ -23,9 +23,9 @@ public class hider : MonoBehaviour
     {
         // Dropping empty slots first means a cover whose targets were all null starts with an
         // empty list and never registers with the level.
-        targets.RemoveAll(GameObject =>
+        targets.RemoveAll(GO =>
         {
-            if (GameObject == null) return true;
+            if (GO == null) return true;
             else return false;
         });
 
