@@ -33,11 +33,11 @@ obj OBJ;
 		List<box> BOXS = new List<box>();
 		List<GameObject> CONTENS = new List<GameObject>();
 		BOXS.Add(this);
-		if((bool)content) CONTENS.Add(content);
+		if(content) CONTENS.Add(content);
 		foreach(box BOX in childs)
 		{
 			BOXS.Add(BOX);
-			if((bool)BOX.content) CONTENS.Add(BOX.content);
+			if(BOX.content) CONTENS.Add(BOX.content);
 		}
 		BOXS =  ShuffleBoxList(BOXS);
 		CONTENS = ShuffleGoList(CONTENS);
@@ -102,59 +102,59 @@ obj OBJ;
     /// </summary>
     void OnDestroy()
     {
-        if ((bool)content)
-            if ((bool)OBJ)
+        if (content)
+            if (OBJ)
                 if (OBJ.life < 1)
                 {
-                    rnd_obj a = content.GetComponent<rnd_obj>();
-                    GameObject o = content;
-                    if ((bool)a)
+                    rnd_obj R = content.GetComponent<rnd_obj>();
+                    GameObject drop = content;
+                    if (R)
                     {
-                        o = null;
-                        if (a.RND.Count > 0)
+                        drop = null;
+                        if (R.RND.Count > 0)
                         {
-                            int i = 0;
+                            int first = 0;
                             // When the hero has under 2 life, entry 0 of the random table is never
                             // picked, unless it is the only entry.
-                            if (G.GAME.level.heroO.life < 2 && a.RND.Count > 1) { i = 1; }
+                            if (G.GAME.level.heroO.life < 2 && R.RND.Count > 1) { first = 1; }
 
-                            var I = UnityEngine.Random.Range(i, a.RND.Count);
-                            if ((bool)a.RND[I]) o = a.RND[I];
+                            var pick = UnityEngine.Random.Range(first, R.RND.Count);
+                            if (R.RND[pick]) drop = R.RND[pick];
                         }
                     }
-                    if ((bool)o)
+                    if (drop)
                     {
                         // A dropped mine needs trigger checks queued if the level does not already
                         // run them.
-                        if(o.name == "mine")
+                        if(drop.name == "mine")
                         if (!G.GAME.level.XEV_TRIGGERS)
                             G.EV.add_EV("EV_check_triggers",false);
                     
-                        GameObject GO = Instantiate(o, transform.position, Quaternion.identity);
+                        GameObject GO = Instantiate(drop, transform.position, Quaternion.identity);
                         GO.transform.parent = G.GAME.level.lvl.transform;
-                        obj otgo = GO.GetComponent<obj>();
-                        Fobj foRGO = GO.GetComponent<Fobj>();
-                        if ((bool)otgo)
+                        obj O = GO.GetComponent<obj>();
+                        Fobj F = GO.GetComponent<Fobj>();
+                        if (O)
                         {
-                            if (otgo.name == "coin")
+                            if (O.name == "coin")
                             {
                                 // Coins keep the box's start cell.
-                                otgo.Vstart = OBJ.Vstart;
-                                otgo.ignoreVstart = true;
+                                O.Vstart = OBJ.Vstart;
+                                O.ignoreVstart = true;
                             }
-                            G.GAME.grid_add_obj(GO.transform.position, otgo);
-                            otgo.pos2(GO.transform.position);
-                            otgo.phase_obj_from_box = 0.8f;
-			                G.EV.add_EV_phase_obj_from_box(otgo);
+                            G.GAME.grid_add_obj(GO.transform.position, O);
+                            O.pos2(GO.transform.position);
+                            O.phase_obj_from_box = 0.8f;
+			                G.EV.add_EV_phase_obj_from_box(O);
                         }
-                        if ((bool)foRGO)
+                        if (F)
                         {
-                            G.GAME.grid_add_Fobj(GO.transform.position, foRGO);
-                            if (foRGO.name == "mine") foRGO.phaseL = 1;
+                            G.GAME.grid_add_Fobj(GO.transform.position, F);
+                            if (F.name == "mine") F.phaseL = 1;
                         }
                     }
                 }
-        if ((bool)OBJ)
+        if (OBJ)
             if (OBJ.life < 1)
                 G.GAME.add_effect("box_pieces", transform.position - new Vector3(0, 1, 0), 20);
     }
