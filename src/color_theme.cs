@@ -104,34 +104,34 @@ public class color_theme : MonoBehaviour {
         MAT.back.SetColor("_Color",back.back);
         MAT.shadow.SetColor("_Color",shadows);
         MAT.borders.SetColor("_TintColor",new Color(shadows.r*0.5f,shadows.g*0.5f,shadows.b*0.5f,0.5f));
-        G G = G.GAME;
+        G game = G.GAME;
         // Falls back to finding the object by name when G.GAME is not set yet.
-        if(!G) G = GameObject.Find("GAME").GetComponent<G>();
-        if(G)
+        if(!game) game = GameObject.Find("GAME").GetComponent<G>();
+        if(game)
         {
         // Only weather effects whose object name is in weatherFXstring stay active.
-        foreach(Transform WATERFX in G.weatherFX.transform)
+        foreach(Transform FX in game.weatherFX.transform)
         {
-        WATERFX.gameObject.active = false;
+        FX.gameObject.active = false;
         if(weatherFXstring.Count>0)
 			foreach(string wfx in weatherFXstring)
-				if(wfx == WATERFX.gameObject.name)
-				{WATERFX.gameObject.active = true;break;}
+				if(wfx == FX.gameObject.name)
+				{FX.gameObject.active = true;break;}
         }
         }
-        if ((bool)G.GAME)
+        if (G.GAME)
         {
-            if ((bool)ambient)
+            if (ambient)
             {
-                G.audio.ambient.clip = ambient;
-                G.audio.ambient.Play();
+                game.audio.ambient.clip = ambient;
+                game.audio.ambient.Play();
                 // Starts at volume 0; max_ambient_volume is stored separately as the level to
                 // reach.
-                G.audio.ambient.volume = 0f;
-                G.audio.max_ambient_volume = ambient_volume;
+                game.audio.ambient.volume = 0f;
+                game.audio.max_ambient_volume = ambient_volume;
             }
             else
-            G.audio.ambient.Stop();
+            game.audio.ambient.Stop();
         }
     }
 }
