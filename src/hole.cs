@@ -150,11 +150,11 @@ public class hole : MonoBehaviour
     public bool get_hole_ed(Vector3 pos)
     {
         // Scans every hole in the scene on each call, so one rebuild does four full scans.
-        hole[] holes = FindObjectsOfType(typeof(hole)) as hole[];
+        hole[] all = FindObjectsOfType(typeof(hole)) as hole[];
 
-        foreach (hole o in holes)
+        foreach (hole H in all)
         {
-            Vector2 vec2 = new Vector2(o.transform.position.x-pos.x, o.transform.position.z - pos.z);
+            Vector2 vec2 = new Vector2(H.transform.position.x-pos.x, H.transform.position.z - pos.z);
             // Only x and z are compared; anything within 0.2 units counts as the same cell,
             // whatever its height.
             if (vec2.magnitude < 0.2f) return true;

@@ -153,8 +153,8 @@ public class wall : MonoBehaviour {
 	public bool get_wall_ed(Vector3 pos)
 	{
 		//неоптимально получает все объекты сцены, мен€ет тип в методе 
-		wall [] walls = (wall[])(FindObjectsOfType(typeof(wall)));
-		foreach(wall W in walls)
+		wall [] all = (wall[])(FindObjectsOfType(typeof(wall)));
+		foreach(wall W in all)
 		{
 			if(new Vector2(W.transform.position.x -pos.x,W.transform.position.z - pos.z).magnitude<0.2f)
 				return true;	
