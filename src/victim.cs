@@ -29,10 +29,7 @@ public class victim : MonoBehaviour {
 	
 	public void walk_anim() //h0
 	{
-		float wx,wz; //векторы оси поворота - вертикальна€ ось - не intellisense
-		
-		wx = 0f;
-		wz = 0f;
+		float wx = 0f, wz = 0f; //векторы оси поворота - вертикальна€ ось - не intellisense
 		
 		float pp = 0f;
 		
@@ -45,12 +42,12 @@ public class victim : MonoBehaviour {
 			if(OBJ.Vfrom.z < OBJ.Vto.z)
 			{
 				wx = Mathf.Sin((pp-0.15f)*180*Mathf.Deg2Rad);
-				wz = Mathf.Cos((pp-0)*180*Mathf.Deg2Rad);
+				wz = Mathf.Cos(pp*180*Mathf.Deg2Rad);
 			}
 			if(OBJ.Vfrom.z > OBJ.Vto.z)
 			{
 				wx = -Mathf.Sin((pp-0.15f)*180*Mathf.Deg2Rad);
-				wz = -Mathf.Cos((pp-0)*180*Mathf.Deg2Rad);
+				wz = -Mathf.Cos(pp*180*Mathf.Deg2Rad);
 			}
 			if(OBJ.Vfrom.z == OBJ.Vto.z)
 			{
