@@ -37,8 +37,8 @@ public class catch_ene_eye_lvl : MonoBehaviour {
 	public void add_EV_check_catch_ene_eye_lvl(){
 		if (!main_door_open){
 			main_door_open = true;
-			foreach (victim v0 in G.GAME.level.VICTIMS){
-				if (!v0.find_hero){
+			foreach (victim V in G.GAME.level.VICTIMS){
+				if (!V.find_hero){
 					main_door_open = false;
 					break;
 				}
@@ -107,13 +107,13 @@ public class catch_ene_eye_lvl : MonoBehaviour {
 	}
 	public void show_vd(){
 		obj sig = null;
-		foreach (victim v0 in G.GAME.level.VICTIMS){
+		foreach (victim V in G.GAME.level.VICTIMS){
 			// Victims inside the zone in front of the eye are skipped. Among the rest, the first
 			// one with the largest z wins. With no candidate, nothing is shown.
-			if (v0.OBJ.Vto.z < EYE.Vto.z && Mathf.Abs(v0.OBJ.Vto.x - EYE.Vto.x) <= 3){
+			if (V.OBJ.Vto.z < EYE.Vto.z && Mathf.Abs(V.OBJ.Vto.x - EYE.Vto.x) <= 3){
 			}else{
-				if (!sig || (sig && sig.Vto.z < v0.OBJ.Vto.z))
-					sig = v0.OBJ;
+				if (!sig || (sig && sig.Vto.z < V.OBJ.Vto.z))
+					sig = V.OBJ;
 			}
 		}
 		if (sig){
@@ -134,59 +134,59 @@ public class catch_ene_eye_lvl : MonoBehaviour {
 	/// This fires only when all eight neighbours are occupied and every occupant has npc &gt;= 1.
 	/// </summary>
 	public void check_catch_eye(){
-		int ferma = 0;
-		bool blood = true;
+		int taken = 0;
+		bool all_friendly = true;
 		
 		obj select;
 		select = G.GAME.get_obj(EYE.Vto + new Vector3( 1, 0, 0), null);
 		if (select){
-			ferma++;
+			taken++;
 			if (select.npc < 1)
-				blood = false;
+				all_friendly = false;
 		}
 		select = G.GAME.get_obj(EYE.Vto + new Vector3(-1, 0, 0), null);
 		if (select){
-			ferma++;
+			taken++;
 			if (select.npc < 1)
-				blood = false;
+				all_friendly = false;
 		}
 		select = G.GAME.get_obj(EYE.Vto + new Vector3( 0, 0, 1), null);
 		if (select){
-			ferma++;
+			taken++;
 			if (select.npc < 1)
-				blood = false;
+				all_friendly = false;
 		}
 		select = G.GAME.get_obj(EYE.Vto + new Vector3( 0, 0,-1), null);
 		if (select){
-			ferma++;
+			taken++;
 			if (select.npc < 1)
-				blood = false;
+				all_friendly = false;
 		}
 		select = G.GAME.get_obj(EYE.Vto + new Vector3( 1, 0, 1), null);
 		if (select){
-			ferma++;
+			taken++;
 			if (select.npc < 1)
-				blood = false;
+				all_friendly = false;
 		}
 		select = G.GAME.get_obj(EYE.Vto + new Vector3(-1, 0,-1), null);
 		if (select){
-			ferma++;
+			taken++;
 			if (select.npc < 1)
-				blood = false;
+				all_friendly = false;
 		}
 		select = G.GAME.get_obj(EYE.Vto + new Vector3(-1, 0, 1), null);
 		if (select){
-			ferma++;
+			taken++;
 			if (select.npc < 1)
-				blood = false;
+				all_friendly = false;
 		}
 		select = G.GAME.get_obj(EYE.Vto + new Vector3( 1, 0,-1), null);
 		if (select){
-			ferma++;
+			taken++;
 			if (select.npc < 1)
-				blood = false;
+				all_friendly = false;
 		}
-		if (ferma == 8 && blood){
+		if (taken == 8 && all_friendly){
 			G.EV.add_EV("EV_pause", false);
 			G.EV.add_EV("EV_all_victim_allert", false);
 			G.EV.add_EV("EV_pause", false);
