@@ -76,8 +76,8 @@ public class lvl_24 : MonoBehaviour {
 				gumster.transform.position = Vector3.Lerp(gumster.Vto, cactus.position + new Vector3(0.5f, 0.5f, 0.5f), phase2-1.25f); 
 			}
 			if (phase2 >= 2.25f && old_val <= 2.25f){
-				foreach (obj c0 in cactuses)
-					c0.switch_stretch = 1;
+				foreach (obj C in cactuses)
+					C.switch_stretch = 1;
 				G.GAME.play_sound("bloob_fall");
 				Destroy(gumster.gameObject);
 			}
