@@ -46,7 +46,6 @@ public class copter_big : MonoBehaviour
                 {
                 float grid = 0.7f;
                 rope[i].pos2 -= new Vector2(0, speed) * Time.deltaTime;
-                float magnitudeL = (rope[i - 1].pos2 - rope[i].pos2).magnitude;
                 Vector2 normalized = (rope[i - 1].pos2 - rope[i].pos2).normalized;
 
                 // Every node is held exactly 0.7 from the node before it, which makes the rope
