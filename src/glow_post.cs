@@ -18,15 +18,15 @@ void OnEnable()
 
 	void Update()
 	{
-	bool steel = false;
+	bool paused = false;
 	if (G.EV.EVS.Count > 0)
 		{
 		if (G.EV.EVS[0].name == "EV_open_daily")
 			{
-			steel = true;
+			paused = true;
 			}
 		}
-	if (steel == false)
+	if (paused == false)
 		{
 		phase -= Time.deltaTime;
 		if (phase < 0f)
