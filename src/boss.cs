@@ -197,7 +197,7 @@ public class _sounds
         {
         // Minions that were destroyed leave null entries, so these are removed before the cap of 5
         // is checked.
-        childs.RemoveAll(child => child == null);
+        childs.RemoveAll(GO => GO == null);
         if (childs.Count < 5)
             if (child_culldown < 0)
                 {

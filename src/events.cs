@@ -575,7 +575,7 @@ public class events : MonoBehaviour
                 bool spawned = false;
                 // Removes destroyed children first, so that the cap of 11 below counts only live
                 // ones.
-                EV.E.isboss.childs.RemoveAll(child => child == null);
+                EV.E.isboss.childs.RemoveAll(GO => GO == null);
                 List<Vector3> POSs = new List<Vector3>();
 
                 // Scans a 9x9 square centred on the hero. The magnitude test skips the inner disc:
@@ -2340,7 +2340,7 @@ public class events : MonoBehaviour
             {
                 if (e.show_after.Count > 0)
                 {
-                    e.show_after.RemoveAll(go => go == null);
+                    e.show_after.RemoveAll(GO => GO == null);
                     List<GameObject> DD = new List<GameObject>();
                     foreach (GameObject go in e.show_after)
                     {
@@ -2998,7 +2998,7 @@ public class events : MonoBehaviour
         {
             if (F.name == "evacuation_point")
             {
-                F.Targets.RemoveAll(go => go == null);
+                F.Targets.RemoveAll(GO => GO == null);
 
 
                 if (!F.gameObject.active && F.Targets.Count > 0)

@@ -97,6 +97,7 @@ public class level_tests
 	public void a_patrolling_enemy_moves_in_the_grid_too()
 	{
 		open("lvl_3");
+		Random.InitState(0);
 		foreach (ene E in L.ENES) E.patrol_range = 1;
 		play.run("arrow right", "arrow left");
 		Assert.Contains(L.ENES, E => E.GetComponent<obj>().Vto != E.GetComponent<obj>().Vstart);
