@@ -423,7 +423,7 @@ public class G : MonoBehaviour
     /// </summary>
     void Start()
     {
-        if ((bool)NUI.cutscene._root)
+        if (NUI.cutscene._root)
             foreach (Transform T in NUI.cutscene._root)
                 Destroy(T.gameObject);
         // Counts only characters shown in the store, so real_CHARS_Length can be smaller than
@@ -458,7 +458,7 @@ public class G : MonoBehaviour
 
     void prepare_main_menu()
     {
-        if ((bool)level.Menu_theme) level.Menu_theme.apply_theme();
+        if (level.Menu_theme) level.Menu_theme.apply_theme();
         level.border_L.gameObject.active = false;
         level.border_D.gameObject.active = false;
         level.border_U.gameObject.active = false;
@@ -965,7 +965,7 @@ public class G : MonoBehaviour
             EV.add_EV("EV_check_triggers");
         EV.add_EV("EV_show_aims");
         EV.add_EV("EV_checkpoints");
-        if ((bool)GAME.level.lvl && GAME.level.lvl.is_daily) EV.add_EV("EV_dailypoints");
+        if (GAME.level.lvl && GAME.level.lvl.is_daily) EV.add_EV("EV_dailypoints");
         if (level.XEV_MINES)
             EV.add_EV("EV_check_mines_visible");
         EV.add_EV("EV_Invoke_lvl_special");
@@ -1089,7 +1089,7 @@ public class G : MonoBehaviour
         if (first_end_phase == 0 & EV.EVS.Count == 0 && NUI.cur_group == "game_level")
         {
             obj hero = level.heroO;
-            if (!hero && (bool)GAME.level.lvl.controlable_ene)
+            if (!hero && GAME.level.lvl.controlable_ene)
             {
                 hero = this.level.lvl.controlable_ene;
                 //-проверка если ЭнТс какбы упёрся кудато
@@ -1102,29 +1102,29 @@ public class G : MonoBehaviour
                     int block_co = 0;
                     bool npc_move_find = false;
                     obj chk_obj = GAME.get_obj(this.level.lvl.controlable_ene.Vto + new Vector3(1, 0, 0), null);
-                    if ((bool)chk_obj && !chk_obj.moveable)
+                    if (chk_obj && !chk_obj.moveable)
                     {
                         block_co++; if (chk_obj.npc < 0) npc_move_find = true;
                     }
                     chk_obj = GAME.get_obj(this.level.lvl.controlable_ene.Vto + new Vector3(-1, 0, 0), null);
-                    if ((bool)chk_obj && !chk_obj.moveable)
+                    if (chk_obj && !chk_obj.moveable)
                     {
                         block_co++; if (chk_obj.npc < 0) npc_move_find = true;
                     }
                     chk_obj = GAME.get_obj(this.level.lvl.controlable_ene.Vto + new Vector3(0, 0, 1), null);
-                    if ((bool)chk_obj && !chk_obj.moveable)
+                    if (chk_obj && !chk_obj.moveable)
                     {
                         block_co++; if (chk_obj.npc < 0) npc_move_find = true;
                     }
                     chk_obj = GAME.get_obj(this.level.lvl.controlable_ene.Vto + new Vector3(0, 0, -1), null);
-                    if ((bool)chk_obj && !chk_obj.moveable)
+                    if (chk_obj && !chk_obj.moveable)
                     {
                         block_co++; if (chk_obj.npc < 0) npc_move_find = true;
                     }
                     if (block_co == 4 && npc_move_find) start_turn();
                 }
             }
-            if ((bool)hero)
+            if (hero)
             {
                 // Moves on a tap, or on a hold longer than 0.15 s. check_Vto returns true when the
                 // move is blocked, and it may push or collect the object in the target cell as a
@@ -1139,13 +1139,13 @@ public class G : MonoBehaviour
                     }
                 }
                 GP.check_pause();
-                if ((bool)level.heroS)
+                if (level.heroS)
                 {
                     GP.check_switch_item();
                     GP.check_attak();
                 }
                 // A tap on a part of the current item's aim chain fires at that part's position.
-                if (JS.press_real > 0 && (bool)level.heroS)
+                if (JS.press_real > 0 && level.heroS)
                 {
                     JS.press_real = 0;
                     RaycastHit hit = new RaycastHit();
@@ -1183,10 +1183,10 @@ public class G : MonoBehaviour
         level.heroS.cur_item = IT;
         foreach (hero._item I in level.heroS.items)
         {
-            if ((bool)I.AIM)
+            if (I.AIM)
                 I.AIM.gameObject.active = false;
         }
-        if ((bool)level.heroS.items[level.heroS.cur_item].AIM & EV.EVS.Count == 0)
+        if (level.heroS.items[level.heroS.cur_item].AIM & EV.EVS.Count == 0)
             level.heroS.items[level.heroS.cur_item].AIM.show_aim();
         level.heroS.update_indicators();
     }
@@ -1235,9 +1235,9 @@ public class G : MonoBehaviour
         }
         if (!hold_cam)
         {
-            if ((bool)GAME.level.lvl && (bool)GAME.level.lvl.controlable_ene)
+            if (GAME.level.lvl && GAME.level.lvl.controlable_ene)
                 CamRoot.position = Vector3.Lerp(CamRoot.position, GAME.level.lvl.controlable_ene.Vto, Time.deltaTime * 5f);
-            else if ((bool)level.heroO && level.heroO.life > 0)
+            else if (level.heroO && level.heroO.life > 0)
                 CamRoot.position = Vector3.Lerp(CamRoot.position, level.heroO.Vto, Time.deltaTime * 5f);
         }
         if (cam_shake > 0)
@@ -1260,10 +1260,10 @@ public class G : MonoBehaviour
     public bool check_Vto(obj OBJ, Vector3 Vto)//obj OBJ -кто проверяет, если проверяет герой то можно толкать жертву
     {
         obj o = get_obj(Vto, OBJ);
-        if ((bool)o)
+        if (o)
         {
             //-только для героя
-            if ((bool)level.heroS && level.heroS.victims.Contains(OBJ))
+            if (level.heroS && level.heroS.victims.Contains(OBJ))
             {
                 foreach (obj OV in level.heroS.victims)
                 {
@@ -1272,7 +1272,7 @@ public class G : MonoBehaviour
                 }
             }
 
-            if ((bool)o && level.heroO == OBJ)//герой себя не проверяет!-ни розовый куб, ни желе
+            if (o && level.heroO == OBJ)//герой себя не проверяет!-ни розовый куб, ни желе
             {
                 if (o.name == "door")
                 {
@@ -1399,13 +1399,13 @@ public class G : MonoBehaviour
 
             // Moveable objects that are at rest, or that are hero victims, get pushed. The push
             // direction is taken from OBJ's own step.
-            if ((o.moveable && o.Vto == o.Vfrom) || (o.moveable && (bool)level.heroS && level.heroS.victims.Contains(o)))
+            if ((o.moveable && o.Vto == o.Vfrom) || (o.moveable && level.heroS && level.heroS.victims.Contains(o)))
             {
                 Vector3 next = Vto - OBJ.Vfrom;
                 obj o2 = get_obj(o.Vto + next, o);
                 o.skip_this_AI = true;
                 // A ground block pushed onto a hole moves in and is flagged to activate.
-                if (o.name == "ground_block" && (bool)o2 && o2.name == "hole")
+                if (o.name == "ground_block" && o2 && o2.name == "hole")
                 {
                     grid_remove_obj(o.Vfrom, o);
                     grid_remove_obj(o.Vto, o);
@@ -1420,11 +1420,11 @@ public class G : MonoBehaviour
                 }
                 // If the far cell is blocked or outside the grid, or the object is an npc, it
                 // swaps places with OBJ instead. With move-hold enabled, this needs a fresh press.
-                if ((bool)o2 || (OBJ == level.heroO && level.heroS.victims.Contains(o)) || GAME.out_of_world(o.Vto + next) ||  o.npc!=0)
+                if (o2 || (OBJ == level.heroO && level.heroS.victims.Contains(o)) || GAME.out_of_world(o.Vto + next) ||  o.npc!=0)
                 {
                     obj TO = level.heroO;
                     if (GAME.level.lvl.controlable_ene) TO = GAME.level.lvl.controlable_ene;
-                    if ((OBJ == TO && (bool)level.heroS && level.heroS.victims.Contains(o)) || (OBJ == TO && JS.press) || (OBJ != TO || !PL.use_move_hold))
+                    if ((OBJ == TO && level.heroS && level.heroS.victims.Contains(o)) || (OBJ == TO && JS.press) || (OBJ != TO || !PL.use_move_hold))
                     {
                         grid_remove_obj(o.Vfrom, o);
                         grid_remove_obj(o.Vto, o);
@@ -1432,7 +1432,7 @@ public class G : MonoBehaviour
                         o.Vfrom = o.transform.position;
                         if (o.npc == 0)
                             GAME.play_sound("move_obj", false, true);
-                        if (OBJ == TO && (bool)level.heroS && level.heroS.victims.Contains(o))
+                        if (OBJ == TO && level.heroS && level.heroS.victims.Contains(o))
                         {
                             level.heroS.victims.Remove(o);
                             // A swapped victim goes to the front of the victims list.

@@ -44,7 +44,7 @@ public class daily_tests
 		return (s.Length - s.Replace(of, "").Length) / of.Length;
 	}
 
-	// ---- issue 4: level and _editor ----
+	// ---- level and _editor ----
 
 	[Fact]
 	public void lvl_1_loads_and_its_level_is_found()
@@ -99,7 +99,7 @@ public class daily_tests
 		Assert.DoesNotContain("exception", play.transcript);
 	}
 
-	// ---- issue 10: the daily challenge and the ads ----
+	// ---- the daily challenge and the ads ----
 
 	[Fact]
 	public void daily_opens_dies_continues_through_the_rewarded_ad_wins_and_pays()

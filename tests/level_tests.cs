@@ -21,7 +21,7 @@ public class level_tests
 	static string cell(obj O) { return Mathf.RoundToInt(O.Vto.x) + "," + Mathf.RoundToInt(O.Vto.z); }
 	static hero._item item(string name) { return L.heroS.items[L.heroS.item_I(name)]; }
 
-	// ---- issue 3: the grid pieces ----
+	// ---- the grid pieces ----
 
 	[Fact]
 	public void hero_walks()
@@ -115,7 +115,7 @@ public class level_tests
 		Assert.True(L.GATES[0].opened);
 	}
 
-	// ---- issue 8: playing a level, and the rules its pieces rest on ----
+	// ---- playing a level, and the rules its pieces rest on ----
 
 	// lvl_2 up to the checkpoint: a coin, the ground block pushed into the water and crossed.
 	static readonly string[] to_checkpoint = { "arrow up", "arrow up", "arrow up", "arrow up", "arrow up", "arrow up", "click skip" };
